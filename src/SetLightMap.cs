@@ -1,0 +1,84 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// 设置光照贴图
+/// </summary>
+public class SetLightMap : MonoBehaviour {
+    /// <summary>
+    /// 灯光贴图
+    /// </summary>
+    [SerializeField]
+    public List<Texture2D> list_lightmap;
+    /// <summary>
+    /// 第几套灯光贴图
+    /// </summary>
+    public int lightMapIdx = 0;
+
+    [SerializeField]
+    public Texture2D _lightmap;
+
+    void Awake()
+    {
+        // A directly assigned texture wins over the list; lightMapIdx is used only when _lightmap
+        // is not set.
+        if (_lightmap != null)
+        {
+           SetCurLightMap( _lightmap);
+        }
+        else
+        {
+            SetCurLightMap(lightMapIdx);
+        }
+    }
+
+	// Update is called once per frame
+	void Update () 
+    {	
+	}
+    /// <summary>
+    /// 根据下标切换
+    /// </summary>
+    /// <param name="_idx"></param>
+    void SetCurLightMap(int _idx)
+    {
+        // Allowing _idx up to Count keeps list_lightmap[i] in range, since the loop reads entries
+        // 0 to _idx - 1; _idx 3 uses the first three maps.
+        if (list_lightmap == null || list_lightmap.Count <= 0 || _idx > list_lightmap.Count)
+        {
+            return;
+        }
+        // Fog is on for list lightmaps and off for a single directly assigned texture.
+        RenderSettings.fog = true;
+        LightmapData[] idx = new LightmapData[_idx];
+        for (int i = 0; i < idx.Length; i++)
+        {
+            LightmapData data=new LightmapData();
+          
+            data.lightmapFar = list_lightmap[i];
+            idx[i] = data;
+        }
+        LightmapSettings.lightmaps = idx;
+    }
+    /// <summary>
+    /// 直接赋值
+    /// </summary>
+    /// <param name="map"></param>
+    void SetCurLightMap( Texture2D map)
+    {
+        if (map == null)
+        {
+            return;
+        }
+        RenderSettings.fog = false;
+        LightmapData[] idx = new LightmapData[1];
+        for (int i = 0; i < idx.Length; i++)
+        {
+            LightmapData data = new LightmapData();
+
+            data.lightmapFar = map;
+            idx[i] = data;
+        }
+        LightmapSettings.lightmaps = idx;
+    }
+}
