@@ -1281,7 +1281,7 @@ public class Enemy : MonoBehaviour
                 RushRank(Datas);
             }
 
-            if (Data.MoShi == Data.Mode.CaiDan && UIGameIn.instance.isGameOver())
+            if (Data.MoShi == Data.Mode.Level && UIGameIn.instance.isGameOver())
             {
                 Messenger<bool>.Broadcast("showGameOver", true);
             }
@@ -1940,7 +1940,7 @@ public class Enemy : MonoBehaviour
         {
             level = (int)Data.DiRenZhiLi;
         }
-        else if (Data.MoShi == Data.Mode.CaiDan)
+        else if (Data.MoShi == Data.Mode.Level)
         {
             level = 140;
         }
@@ -2135,7 +2135,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (Data.MoShi == Data.Mode.CaiDan)
+        if (Data.MoShi == Data.Mode.Level)
         {
             if (Data.YouxiZhuangTai != Data.GState.GAME_PLAY
             || Player.isGameOver

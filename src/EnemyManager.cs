@@ -62,7 +62,7 @@ public class EnemyManager : MonoBehaviour
     /// </summary>
     public void CreateOneWaveEnemy()
     {
-        if (Data.MoShi == Data.Mode.General)
+        if (Data.MoShi == Data.Mode.Level)
         {
             _roundEnemyNum = Data.RenWuJiShaShu;
         }
@@ -149,7 +149,7 @@ public class EnemyManager : MonoBehaviour
             tempPoints.Clear();
             // Tutorial points replace the normal ones only on levels 1-2 in General mode while
             // TutorialIndex is below 15. Dogs and tanks appear only outside that case.
-            if (UIMenuBase.CurrentSelectLevel < 3 && fubenpoints.Length > 0 && Data.MoShi == Data.Mode.General && TutorialManager.TutorialIndex<15)
+            if (UIMenuBase.CurrentSelectLevel < 3 && fubenpoints.Length > 0 && Data.MoShi == Data.Mode.Level && TutorialManager.TutorialIndex<15)
             {
                 for (int i = 0; i < fubenpoints.Length; i++)
                 {
@@ -188,7 +188,7 @@ public class EnemyManager : MonoBehaviour
 
          // General mode puts one soldier on every point and ignores canCreateCount. Custom mode
          // spawns canCreateCount soldiers at random points.
-         if (Data.MoShi == Data.Mode.General)
+         if (Data.MoShi == Data.Mode.Level)
          {
              for (int i = 0; i < tempPoints.Count; i++)
              {

@@ -33,7 +33,7 @@ public class GunSoundControl : MonoBehaviour {
         }
         source.clip = ShootAudioClip;
         source.Play();
-        if (GType == Data.GunType.SnipeRifle || GType == Data.GunType.SnipeRifle2) {
+        if (GType == Data.GunType.SnipeRifle1 || GType == Data.GunType.SnipeRifle2) {
             // Invoke finds the method by its name string, so renaming BoltpullSound or
             // ClipOutSound silently stops these delayed sounds.
             Invoke("BoltpullSound", 0.6f);

@@ -289,7 +289,7 @@ public class UIGameIn : MonoBehaviour
             // Switching is ignored within 1 second of the previous switch and after game over.
             if (Time.time - switchWeaponTime > 1f && Player.isGameOver == false)
             {
-                if (Data.MoShi == Data.Mode.General)
+                if (Data.MoShi == Data.Mode.Level)
                 {
                     // CurrentSelectLevel is 1-based, so level 1 reads gameLevelDates[0].
                     levelData = UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1];
@@ -308,7 +308,7 @@ public class UIGameIn : MonoBehaviour
                 // stored DangQianJuJiQiang.
                 if (Data.ShiYongQiang <= 4 && Data.ShiYongQiang >= 0)
                 {
-                    Messenger<int>.Broadcast("switchWeapon", (int)Data.GunName.Grenade);
+                    Messenger<int>.Broadcast("switchWeapon", (int)GameLevelData.GunName.Grenade);
                 }
                 else if (Data.ShiYongQiang == 5)
                 {
@@ -388,9 +388,9 @@ public class UIGameIn : MonoBehaviour
         }
         else if ("GrenadeBtn".Equals(btnname))
         {
-            if (Data.ShiYongQiang != (int)Data.GunName.Grenade)
+            if (Data.ShiYongQiang != (int)GameLevelData.GunName.Grenade)
             {
-                Messenger<int>.Broadcast("switchWeapon", (int)Data.GunName.Grenade);
+                Messenger<int>.Broadcast("switchWeapon", (int)GameLevelData.GunName.Grenade);
                 #region 指引
                 if (TutorialManager.TutorialIndex == 13)
                 {
@@ -407,10 +407,10 @@ public class UIGameIn : MonoBehaviour
             }
             else
             {
-                int buycount = ClickBuy(1, Data.ZidanJiage[(int)Data.GunName.Grenade]);
+                int buycount = ClickBuy(1, Data.ZidanJiage[(int)GameLevelData.GunName.Grenade]);
                 if (buycount != 0)
                 {
-                    Data.BaoCunZiDanJia((int)Data.GunName.Grenade, Data.DanHeShangXian[(int)Data.GunName.Grenade] + buycount);
+                    Data.BaoCunZiDanJia((int)GameLevelData.GunName.Grenade, Data.DanHeShangXian[(int)GameLevelData.GunName.Grenade] + buycount);
                     UpdateGameInData();
                 }
             }
@@ -479,7 +479,7 @@ public class UIGameIn : MonoBehaviour
     {
         // While the hostage countdown is hidden, HostagesTime follows the clock each frame. The
         // 20-second count therefore starts from the moment the countdown appears.
-        if(Data.YouxiZhuangTai == Data.GState.GAME_PLAY && Data.MoShi==Data.Mode.General&&UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].HostageRescue)
+        if(Data.YouxiZhuangTai == Data.GState.GAME_PLAY && Data.MoShi==Data.Mode.Level&&UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].HostageRescue)
         {
             if(TimeDownHostages.activeSelf)
             {
@@ -543,7 +543,7 @@ public class UIGameIn : MonoBehaviour
                     SimpleTutorial.SetActive(false);
             }
         }
-        if (GameInUI.activeInHierarchy && Data.MoShi == Data.Mode.General)
+        if (GameInUI.activeInHierarchy && Data.MoShi == Data.Mode.Level)
         {
             // Steps 4, 5, 11 and 14 disable every HUD button and fire. Any other step re-enables
             // them each frame.
@@ -571,10 +571,10 @@ public class UIGameIn : MonoBehaviour
         {
             // The minimap is hidden during the briefing, at game over, and during the General-mode
             // tutorial (index below 16).
-            if (GameBeginUI.activeSelf || UIGameOver._instance.GameOverUI.activeSelf || (TutorialManager.TutorialIndex < 16 && Data.MoShi == Data.Mode.General))
+            if (GameBeginUI.activeSelf || UIGameOver._instance.GameOverUI.activeSelf || (TutorialManager.TutorialIndex < 16 && Data.MoShi == Data.Mode.Level))
             {
                 kGFMapSystem.gameObject.SetActive(false);
-                if (TutorialManager.TutorialIndex < 16 && Data.MoShi == Data.Mode.General && Player.CurLifeValue > 0 && UIMainMenu.instance.TutorialPanel.activeSelf == false)
+                if (TutorialManager.TutorialIndex < 16 && Data.MoShi == Data.Mode.Level && Player.CurLifeValue > 0 && UIMainMenu.instance.TutorialPanel.activeSelf == false)
                 {
                     UIMainMenu.instance.TutorialPanel.SetActive(true);
                 }
@@ -600,7 +600,7 @@ public class UIGameIn : MonoBehaviour
         // General mode ends on its level time limit. Custom mode ends once TimeCount passes
         // RenWuXianShi, but not while level select is open. The flag i lets game over fire only
         // once.
-        if (Data.MoShi == Data.Mode.General && !UIGameOver._instance.GameOverUI.activeSelf)
+        if (Data.MoShi == Data.Mode.Level && !UIGameOver._instance.GameOverUI.activeSelf)
         {
             if (TimeCount > 0)
             {
@@ -626,7 +626,7 @@ public class UIGameIn : MonoBehaviour
             }
             else if (!Player.isSight && CameraFovSlider.gameObject.active)
             {
-                if (Data.MoShi == Data.Mode.General)
+                if (Data.MoShi == Data.Mode.Level)
                 {
                     int gunKindSum = 0;
                     levelData = UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1];
@@ -657,7 +657,7 @@ public class UIGameIn : MonoBehaviour
             // Icons blink only when their count is zero or below.
             SpriteColorBlink(MedicalSprite, Data.YaoXiangShu);
 
-            if (Data.ShiYongQiang == (int)Data.GunName.Grenade)
+            if (Data.ShiYongQiang == (int)GameLevelData.GunName.Grenade)
                 SpriteColorBlink(GrenadeSprite, Data.DanHeShangXian[(int)Data.ShiYongQiang]);
             else
                 SpriteColorBlink(ClipSprite, Data.DanHeShangXian[(int)Data.ShiYongQiang]);
@@ -686,7 +686,7 @@ public class UIGameIn : MonoBehaviour
         {
             bloodEndless.SetActive(false);
         }
-        if (Data.ShiYongQiang == (int)Data.GunName.Grenade)
+        if (Data.ShiYongQiang == (int)GameLevelData.GunName.Grenade)
         {
             GunClipText.text = "" + 0;
         }
@@ -704,7 +704,7 @@ public class UIGameIn : MonoBehaviour
         BloodVauleText.text = "" + Player.CurLifeValue + "/100";
         // Total grenades are clips times rounds per clip plus the loaded rounds. For example, 2 *
         // 3 + 1 = 7.
-        GrenadeCountText.text = "" + (Data.DanHeShangXian[(int)Data.GunName.Grenade] * Data.YiheZidanShu[(int)Data.GunName.Grenade] + Data.QiangZiDan[(int)Data.GunName.Grenade]);
+        GrenadeCountText.text = "" + (Data.DanHeShangXian[(int)GameLevelData.GunName.Grenade] * Data.YiheZidanShu[(int)GameLevelData.GunName.Grenade] + Data.QiangZiDan[(int)GameLevelData.GunName.Grenade]);
 
         if (Data.MoShi == Data.Mode.Custom)
         {
@@ -765,7 +765,7 @@ public class UIGameIn : MonoBehaviour
     /// </summary>
     public void InitForsakenUI()
     {
-        if (Data.MoShi == Data.Mode.General)
+        if (Data.MoShi == Data.Mode.Level)
         {
             for (int i = 0; i < ForsakenUI.Length; i++)
             {
@@ -829,7 +829,7 @@ public class UIGameIn : MonoBehaviour
                     TimeDownHostages.SetActive(false);
                 }
             }
-            if (Data.MoShi == Data.Mode.General && UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times > 0)
+            if (Data.MoShi == Data.Mode.Level && UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times > 0)
             {
                 CountDown = (int)(UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times);
                 int  CountDownTime = CountDown - time;

@@ -357,7 +357,7 @@ public class Tank : MonoBehaviour
 			
 			
 			
-			if (Data.MoShi == Data.Mode.Adventure
+			if (Data.MoShi == Data.Mode.Level
 				&& UIGameIn.instance.isGameOver()
 				)
 			{
@@ -707,7 +707,7 @@ public class Tank : MonoBehaviour
 			// 自定义模式敌人的抵抗值根据难度系数 变化  
 			resChildCode = (int)Data.DiRenZhiLi;
 		}
-		else if (Data.MoShi == Data.Mode.Adventure)
+		else if (Data.MoShi == Data.Mode.Level)
 		{
 			resChildCode = 100;
 		}
@@ -836,7 +836,7 @@ public class Tank : MonoBehaviour
 	
 	void Update()
 	{
-		if (Data.MoShi == Data.Mode.Adventure)
+		if (Data.MoShi == Data.Mode.Level)
 		{
 			// Adventure also freezes tanks during tutorial steps 4–12 on level 1 and 13–16 on
 			// level 2.

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game's rules called directly, in this process, with a PlayerPrefs file of its own.
+/// </summary>
+public class RuleTests
+{
+    static RuleTests()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid() + ".prefs"));
+    }
+
+    [Fact]
+    public void MessengerKeepsOneSignatureAnEvent()
+    {
+        Callback none = () => { };
+        Messenger.AddListener("sig", none);
+        Assert.Throws<MessengerInternal.ListenerException>(() => Messenger<int>.AddListener("sig", i => { }));
+        Assert.Throws<MessengerInternal.ListenerException>(() => Messenger.RemoveListener("sig", () => { }));
+        Messenger.RemoveListener("sig", none);
+        Assert.False(MessengerInternal.eventTable.ContainsKey("sig"));
+        Assert.Throws<MessengerInternal.ListenerException>(() => Messenger.RemoveListener("sig", none));
+    }
+
+    [Fact]
+    public void BroadcastNeedsAListenerOnlyWhenRequired()
+    {
+        Messenger.Broadcast("nobody");
+        Assert.Throws<MessengerInternal.BroadcastException>(() => Messenger.Broadcast("nobody", Messenger.MsgMode.REQUIRE_LISTENER));
+        List<string> heard = new List<string>();
+        Callback<string> first = s => heard.Add("first " + s), second = s => heard.Add("second " + s);
+        Messenger<string>.AddListener("order", first);
+        Messenger<string>.AddListener("order", second);
+        Messenger<string>.Broadcast("order", "x", Messenger.MsgMode.REQUIRE_LISTENER);
+        Assert.Equal(new[] { "first x", "second x" }, heard);
+        Assert.Throws<MessengerInternal.BroadcastException>(() => Messenger.Broadcast("order"));
+        Messenger<string>.RemoveListener("order", first);
+        Messenger<string>.RemoveListener("order", second);
+    }
+
+    [Fact]
+    public void GouMaiSpendsOnlyWhatTheCoinsCover()
+    {
+        List<string> msgs = new List<string>();
+        Callback<string> listen = msgs.Add;
+        Messenger<string>.AddListener("showMsg", listen);
+        Data.BaoCunJinbiShu(2000);
+        Assert.Equal(3, Data.GouMai("3", 100));
+        Assert.Equal(1700, Data.JinBiShu);
+        Assert.Equal(0, Data.GouMai("0", 100));
+        Assert.Equal(0, Data.GouMai("three", 100));
+        Assert.Equal(0, Data.GouMai("18", 100));
+        Assert.Equal(1700, Data.JinBiShu);
+        Assert.Equal(17, Data.GouMai("17", 100));
+        Assert.Equal(0, Data.JinBiShu);
+        Assert.Equal(new[] { "Please input greater than 0", "Please Input Number!", "There is not enough coins." }, msgs);
+        Messenger<string>.RemoveListener("showMsg", listen);
+    }
+}
