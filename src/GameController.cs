@@ -156,6 +156,7 @@ public class GameController : MonoBehaviour
         ClearEnemys();
         SetPlayerPosition();
         UIGameIn.instance.InitForsakenUI();
+        UIGameIn.instance.NewGameInit();
 
         SwitchWeapon(Data.DangQianJuJiQiang);
 

@@ -35,6 +35,7 @@ public class JoystickEvent : MonoBehaviour {
         xMaxV *= Screen.width / 800.0f;
         yMaxV *= Screen.height / 480.0f;
         JoyStickXMax *= Screen.width / 800.0f;
+        FingerGestures.OnFingerMove += FingerGestures_OnFingerMove;
 
         aimSightVec3.x = Screen.width * 0.5f;
         aimSightVec3.y = Screen.height * 0.5f;

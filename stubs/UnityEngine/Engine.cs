@@ -84,7 +84,8 @@ namespace UnityEngine
         /// <summary>Calls an engine message; an exception is logged, as the engine does, and play goes on.</summary>
         static object Guard(MonoBehaviour mb, string method)
         {
-            try { return Call(mb, method, null, false); }
+            object result;
+            try { TryCall(mb, method, null, false, out result); return result; }
             catch (Exception e) { Debug.LogException(e); return null; }
         }
 
