@@ -28,7 +28,10 @@ public static class Program
         return 0;
     }
 
-    static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Engine.Tick(Step); }
+    static void Frames(int n, Action input = null)
+    {
+        for (int i = 0; i < n && !Application.quitRequested; i++) Engine.Tick(Step, i == 0 ? input : null);
+    }
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -43,15 +46,15 @@ public static class Program
                 UIButton button = target == null ? null : target.GetComponent<UIButton>();
                 if (button == null) { Console.WriteLine("no active button " + c[1]); return; }
                 if (!button.isEnabled) { Console.WriteLine("button " + c[1] + " is disabled"); return; }
-                if (c[0] == "click")
+                string verb = c[0];
+                Frames(1, () =>
                 {
-                    if (AudioManager.instance != null) AudioManager.instance.BtnClickAudio();
+                    if (verb != "click") { target.SendMessage("OnPress", verb == "press", SendMessageOptions.DontRequireReceiver); return; }
+                    AudioManager.instance.BtnClickAudio();
                     target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                     Action wired;
                     if (Scene.Clicks.TryGetValue(target, out wired)) wired();
-                }
-                else target.SendMessage("OnPress", c[0] == "press", SendMessageOptions.DontRequireReceiver);
-                Frames(1);
+                });
                 break;
             case "slide":
                 GameObject s = Active(c[1]);
@@ -59,8 +62,7 @@ public static class Program
                 if (slider == null) { Console.WriteLine("no active slider " + c[1]); return; }
                 slider.sliderValue = Num(c[2]);
                 Action changed;
-                if (Scene.Clicks.TryGetValue(s, out changed)) changed();
-                Frames(1);
+                Frames(1, Scene.Clicks.TryGetValue(s, out changed) ? changed : null);
                 break;
             case "key":
                 Input.TapKey(c[1]);

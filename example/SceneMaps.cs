@@ -96,7 +96,7 @@ public static partial class Scene
         level.enemyPoints = new Transform[soldiers];
         for (int i = 0; i < soldiers; i++)
         {
-            float x = soldiers == 1 ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 25 : 26 + 4 * (i % 2);
+            float x = soldiers == 1 ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 25 : 16 + 4 * (i % 2);
             Transform p = level.enemyPoints[i] = Obj("GangstersPoint" + i, config.transform, x, 0, z, "GangstersPoint").transform;
             p.rotation = Quaternion.Euler(0, 180, 0);
             Obj("Waypoint0", p, 0, 0, 2);

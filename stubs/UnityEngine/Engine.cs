@@ -36,8 +36,10 @@ namespace UnityEngine
         /// <summary>Takes an object out of the scene: a prefab, found and updated only as its copies.</summary>
         public static GameObject MakePrefab(GameObject go) { go.isPrefab = true; return go; }
 
-        /// <summary>One frame of game time: Start, Update, agents, Invokes, coroutines, physics, destroys.</summary>
-        public static void Tick(float dt)
+        /// <summary>One frame of game time: Start, input, Update, agents, Invokes, coroutines, physics, destroys.</summary>
+        /// <param name="input">The frame's input events (button clicks and presses), handled at the start of the
+        /// Update phase as the UI's own Update would; what they create starts next frame.</param>
+        public static void Tick(float dt, Action input = null)
         {
             frame++;
             Time.Advance(dt);
@@ -49,6 +51,8 @@ namespace UnityEngine
                     IEnumerator routine = Guard(mb, "Start") as IEnumerator;
                     if (routine != null) StartCoroutine(mb, routine, "Start");
                 }
+            if (input != null)
+                try { input(); } catch (Exception e) { Debug.LogException(e); }
             foreach (MonoBehaviour mb in live) if (mb.started && Runs(mb)) Guard(mb, "Update");
             NavMeshAgent.StepAll(Time.deltaTime);
 
