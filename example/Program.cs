@@ -11,21 +11,30 @@ public static class Program
 
     public static int Main()
     {
-        Scene.Build();
-        Engine.LoadScene();
-        Frames(1);
+        Start();
         string line;
-        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
-        {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#")) continue;
-            try { Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
-            catch (FormatException) { Console.WriteLine("bad command: " + line); }
-            catch (IndexOutOfRangeException) { Console.WriteLine("bad command: " + line); }
-        }
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null) Execute(line);
         if (Application.quitRequested) Console.WriteLine("the game has quit");
         PlayerPrefs.Save();
         return 0;
+    }
+
+    /// <summary>Loads the scene and runs its first frame.</summary>
+    public static void Start()
+    {
+        Scene.Build();
+        Engine.LoadScene();
+        Frames(1);
+    }
+
+    /// <summary>One typed command.</summary>
+    public static void Execute(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        try { Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
+        catch (FormatException) { Console.WriteLine("bad command: " + line); }
+        catch (IndexOutOfRangeException) { Console.WriteLine("bad command: " + line); }
     }
 
     static void Frames(int n, Action input = null)

@@ -59,7 +59,7 @@ public static partial class Scene
 
     static NewLevel LevelPoints(Transform map, int n)
     {
-        NewLevel config = Points(map, "Level" + n, Soldiers(n), n % 3 == 0 ? 1 : 0, n % 5 == 0 || n == 2 ? 1 : 0);
+        NewLevel config = Points(map, "Level" + n, Soldiers(n), n % 3 == 0 || n == 2 ? 1 : 0, n % 5 == 0 || n == 2 ? 1 : 0);
         Transform t = config.transform;
         if (n == HostageLevel)
         {
