@@ -174,4 +174,45 @@ public class LevelTests
             Assert.Equal(4, (int)h.Call("PlayerPrefs", "GetInt", "CurrentLevel", 1));
         }
     }
+
+    static bool Playing(Isolated h, string clip)
+    {
+        foreach (dynamic a in (System.Array)h.T("Object").GetMethod("FindObjectsOfType").MakeGenericMethod(h.T("AudioSource")).Invoke(null, null))
+            if (a.clip != null && a.clip.name == clip && a.isPlaying) return true;
+        return false;
+    }
+
+    [Fact]
+    public void ScopeReloadHudMessagesAndSounds()
+    {
+        using (Isolated h = new Isolated())
+        {
+            h.Type("wait 0.5");
+            Assert.True(Playing(h, "menu_bgm"));
+            h.Type(HostRun.StartLevel1 + "; wait 1.5");
+            Assert.False(Playing(h, "menu_bgm"));
+            h.Type("click StandBtn");
+            Assert.True(Playing(h, "button"));
+            h.Type("click SquatBtn; click SlightBtn");
+            Assert.True(Playing(h, "switch"));
+            Assert.Contains("CameraFovSlider[slider 0.50]", h.Type("wait 0.5; show"));
+            h.Type("slide CameraFovSlider 0.9");
+            Assert.Equal(38.3f, (float)h.Get("Camera", "main").fov, 3);
+            h.Type("click SlightBtn; wait 0.5; drag 500 240 200 0; hold d; wait 0.3");
+            Assert.True(Playing(h, "footstep0"));
+            h.Type("letgo d");
+            h.Get("Data", "QiangZiDan")[0] = 1;
+            h.Type("press FireBtn; wait 0.1");
+            Assert.True(Playing(h, "AK47_shoot"));
+            Assert.Contains("GunClipText: 15/18", h.Type("wait 1.5; release FireBtn; wait 2; show"));
+            h.Set("Player", "CurLifeValue", 20);
+            h.Call("Data", "BaoCunJinbiShu", 0);
+            h.Set("Data", "YaoXiangShu", 0);
+            string hud = h.Type("click MedicalBtn; click ClipBtn; show");
+            dynamic ui = h.Get("UIGameIn", "instance");
+            Assert.True((bool)ui.bloodEndless.activeSelf);
+            Assert.Contains("MessageText: There is not enough coins.Price:100", hud);
+            Assert.True((bool)ui.showSigns[0].activeSelf);
+        }
+    }
 }
