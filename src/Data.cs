@@ -456,7 +456,7 @@ public class Data : MonoBehaviour {
 		}
 		else
 		{
-			DiRenZhiLi = 15f;
+			DiRenZhiLi = PlayerPrefs.GetFloat("terroristsIntelligent");
 		}
 		if (!PlayerPrefs.HasKey("curSelectedJiQiang"))
 		{

@@ -62,3 +62,52 @@ public class RuleTests
         Messenger<string>.RemoveListener("showMsg", listen);
     }
 }
+
+public class SavedDataTests
+{
+    [Fact]
+    public void DefenceMultiplierHasAFloor()
+    {
+        Data.BaoCunFangYuLi(0);
+        Assert.Equal(1f, Data.FangYuLv);
+        Data.BaoCunFangYuLi(10000);
+        Assert.Equal(0.5f, Data.FangYuLv, 4);
+        Data.BaoCunFangYuLi(30000);
+        Assert.Equal(0.3f, Data.FangYuLv);
+        Data.BaoCunFangYuLi(0);
+    }
+
+    [Fact]
+    public void InitDataWritesDefaultsThenReadsWhatIsStored()
+    {
+        UnityEngine.PlayerPrefs.DeleteAll();
+        Data.JinBiShu = 2000;
+        Data.DiRenZhiLi = 1;
+        new Data().initData();
+        Assert.Equal(2000, UnityEngine.PlayerPrefs.GetInt("coinCount"));
+        Assert.Equal(1f, UnityEngine.PlayerPrefs.GetFloat("terroristsIntelligent"));
+        Assert.Equal("true", UnityEngine.PlayerPrefs.GetString("AK47A"));
+        UnityEngine.PlayerPrefs.SetInt("coinCount", 77);
+        UnityEngine.PlayerPrefs.SetFloat("terroristsIntelligent", 30f);
+        UnityEngine.PlayerPrefs.SetString("M4A1A", "true");
+        new Data().initData();
+        Assert.Equal(77, Data.JinBiShu);
+        Assert.Equal(30f, Data.DiRenZhiLi);
+        Assert.True(Data.YiYouQiang[1]);
+        Data.YiYouQiang[1] = false;
+        Data.DiRenZhiLi = 1;
+    }
+
+    [Fact]
+    public void ScoresAddUpOnTheCurrentMap()
+    {
+        Data.CurMapIndex = 2;
+        Data.DiTu2FenShu = 0;
+        Data.BaoCunFenShu(2, 50);
+        Data.BaoCunFenShu(2, 30);
+        Assert.Equal(80, Data.DiTu2FenShu);
+        Assert.Equal(80, UnityEngine.PlayerPrefs.GetInt("scoreStr2"));
+        Assert.Equal(0, Data.DiTu1FenShu);
+        Data.CurMapIndex = 1;
+    }
+}

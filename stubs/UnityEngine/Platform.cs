@@ -162,7 +162,7 @@ namespace UnityEngine
                 string v = kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
                 b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
-            File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+            File.WriteAllText(FilePath, b.ToString(), new UTF8Encoding(false));
         }
     }
 }
