@@ -53,7 +53,7 @@ public static partial class Scene
         mgr.levelConfigs = new NewLevel[LevelCount];
         for (int n = 1; n <= LevelCount; n++)
             if (levels[n - 1].MapId == m) mgr.levelConfigs[n - 1] = LevelPoints(map.transform, n);
-        if (m == 0) mgr.customLevelConfigs = Points(map.transform, "Custom", 6, 0, 0);
+        mgr.customLevelConfigs = Points(map.transform, "Custom", 6, 0, 0);
         return Engine.MakePrefab(map);
     }
 
@@ -87,7 +87,7 @@ public static partial class Scene
     }
 
     /// <summary>A level's points: the player's start, one soldier point a soldier (each with two waypoints),
-    /// hide points, dog and tank points.</summary>
+    /// hide points, dog and tank points. The challenge's points stand in one line ahead of the player.</summary>
     static NewLevel Points(Transform map, string name, int soldiers, int dogs, int tanks)
     {
         GameObject config = Off(Obj(name, map));
@@ -96,7 +96,8 @@ public static partial class Scene
         level.enemyPoints = new Transform[soldiers];
         for (int i = 0; i < soldiers; i++)
         {
-            float x = soldiers == 1 ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 25 : 16 + 4 * (i % 2);
+            bool line = soldiers == 1 || name == "Custom";
+            float x = line ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 25 : line ? 14 + 3 * i : 16 + 4 * (i % 2);
             Transform p = level.enemyPoints[i] = Obj("GangstersPoint" + i, config.transform, x, 0, z, "GangstersPoint").transform;
             p.rotation = Quaternion.Euler(0, 180, 0);
             Obj("Waypoint0", p, 0, 0, 2);

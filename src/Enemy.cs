@@ -1279,6 +1279,17 @@ public class Enemy : MonoBehaviour
                 Datas = MakeRankData(Data.JiShaShu);
 
                 RushRank(Datas);
+
+                // The match is won when its kills reach the total of the waves; a wave whose kills
+                // reach its size brings the next.
+                if (Data.JiShaShu >= Data.RenWuJiShaShu)
+                {
+                    MakeNextLevel();
+                }
+                else if (Data.CustomWaveJiShaShu >= Data.CustomWaveShu)
+                {
+                    EnemyManager.instance.CreateOneWaveEnemy();
+                }
             }
 
             if (Data.MoShi == Data.Mode.Level && UIGameIn.instance.isGameOver())
