@@ -5,7 +5,7 @@ using UnityEngine;
 public static partial class Scene
 {
     public const int LevelCount = 50;
-    const int PickUpLevel = 3, HostageLevel = 4, MineLevel = 5;
+    const int PickUpLevel = 3, HostageLevel = 4, MineLevel = 5, ParachuteLevel = 6;
 
     /// <summary>Level 1: one soldier straight ahead, out of his fighting range, so firing from the start wins it.</summary>
     static GameLevelData Level(int n)
@@ -14,7 +14,8 @@ public static partial class Scene
         d.MapId = n == 1 ? 0 : (n - 1) % 4;
         d.guns = n == 1 ? new[] { 1, 0, 0, 0, 0 } : new[] { 1, 1, 1, 1, 1 };
         d.EnemyNums = Soldiers(n);
-        if (n == 1 || n == HostageLevel || n == MineLevel) return Special(d, n);
+        d.HostageRescue = n == HostageLevel;
+        if (n == 1 || n == HostageLevel || n == MineLevel) return d;
         if (n == PickUpLevel) { d.PickUpLevel = true; d.GunKillId = GameLevelData.GunName.M4A1; d.GunKillNums = 1; return d; }
         d.HitHeadNums = n % 3 == 0 ? 1 : 0;
         d.Times = n % 2 == 0 ? 180 : 0;
@@ -22,13 +23,7 @@ public static partial class Scene
         return d;
     }
 
-    static GameLevelData Special(GameLevelData d, int n)
-    {
-        d.HostageRescue = n == HostageLevel;
-        return d;
-    }
-
-    static int Soldiers(int n) { return n == 1 || n == HostageLevel || n == MineLevel ? 1 : 2 + n % 4; }
+    static int Soldiers(int n) { return n == 1 || n == PickUpLevel || n == HostageLevel || n == MineLevel ? 1 : 2 + n % 4; }
 
     static void BuildMaps(UIMenuBase mb)
     {
@@ -59,11 +54,12 @@ public static partial class Scene
 
     static NewLevel LevelPoints(Transform map, int n)
     {
-        NewLevel config = Points(map, "Level" + n, Soldiers(n), n % 3 == 0 || n == 2 ? 1 : 0, n % 5 == 0 || n == 2 ? 1 : 0);
+        bool plain = n == 2 || n > ParachuteLevel;
+        NewLevel config = Points(map, "Level" + n, Soldiers(n), plain && n % 3 != 1 ? 1 : 0, plain && n % 5 != 1 ? 1 : 0);
         Transform t = config.transform;
         if (n == HostageLevel)
         {
-            GameObject zone = Obj("HostageZone", t, 0, 0, 6);
+            GameObject zone = Obj("HostageZone", t, 0, 0, 4);
             Box(zone, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 4), IgnoreRaycast, true);
             HostageMgr h = zone.AddComponent<HostageMgr>();
             h._fireObj = Off(Obj("HostageFire", t, 0, 0, 12));
@@ -72,18 +68,42 @@ public static partial class Scene
         }
         if (n == MineLevel)
         {
-            GameObject zone = Obj("MineZone", t, 0, 0, 6);
+            GameObject zone = Obj("MineZone", t, 0, 0, 4);
             Box(zone, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 4), IgnoreRaycast, true);
-            Transform bunker = Obj("Bunker", t, 0, 0, 8).transform;
+            Transform bunker = Obj("Bunker", t, 0, 0, 6).transform;
             GameObject point = Off(Obj("MinePoint", bunker));
             Obj("Box001w", point.transform, 0, 0.5f, 0);
             point.AddComponent<MineManager>().Fire = Off(Obj("MineFire", point.transform));
             zone.AddComponent<MineTragger>().MinePoint = point;
-            Box(Obj("WoodDoor", t, 0, 0, 8.5f, "wood"), new Vector3(0, 1.5f, 0), new Vector3(3, 3, 0.3f));
+            Box(Obj("WoodDoor", t, 0, 0, 6.5f, "wood"), new Vector3(0, 1.5f, 0), new Vector3(3, 3, 0.3f));
         }
+        if (n == ParachuteLevel) Plane(t);
         if (n == PickUpLevel) Obj("M4A1", t, 0, 1.2f, 2.5f, "PickUpGun");
         config.pickUpGunPoint = n == PickUpLevel ? t.Find("M4A1").gameObject : null;
         return config;
+    }
+
+    /// <summary>The parachute drop: a plane with its own camera flies from its start to its end point;
+    /// its Jump button drops the man.</summary>
+    static void Plane(Transform t)
+    {
+        FlyPlane plane = Obj("Plane", t, -50, 60, 0).AddComponent<FlyPlane>();
+        plane.startPoint = plane.transform;
+        plane.endPoint = Obj("PlaneEnd", t, -50, 60, 100).transform;
+        plane.dropPoint = Obj("DropPoint", t).transform;
+        plane.mainCamera = Obj("PlaneCamera", t, -50, 60, -5).AddComponent<Camera>();
+        plane.speed = 0.5f;
+        GameObject man = Obj("Parachutist");
+        plane.pl = man.AddComponent<DropDownMan>();
+        plane.pl.cameraPoint = Obj("CameraPoint", man.transform, 0, 1.6f, -3).transform;
+        plane.playerObj = Engine.MakePrefab(man);
+        GameObject jump = Btn("JumpOutBtn", t, null);
+        UIButtonMessage message = jump.AddComponent<UIButtonMessage>();
+        message.target = plane.gameObject;
+        message.functionName = "OnJumpButtonClick";
+        plane.jumpBtn = jump.GetComponent<UIButton>();
+        plane.openBtn = Off(Btn("OpenBtn", t, null)).GetComponent<UIButton>();
+        plane.blackImg = Off(Sprite("BlackScreen", t).gameObject).GetComponent<UISprite>();
     }
 
     /// <summary>A level's points: the player's start, one soldier point a soldier (each with two waypoints),
@@ -97,7 +117,7 @@ public static partial class Scene
         for (int i = 0; i < soldiers; i++)
         {
             bool line = soldiers == 1 || name == "Custom";
-            float x = line ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 25 : line ? 14 + 3 * i : 16 + 4 * (i % 2);
+            float x = line ? 0 : (i - (soldiers - 1) / 2f) * 7f, z = soldiers == 1 ? 32 : line ? 14 + 3 * i : 16 + 4 * (i % 2);
             Transform p = level.enemyPoints[i] = Obj("GangstersPoint" + i, config.transform, x, 0, z, "GangstersPoint").transform;
             p.rotation = Quaternion.Euler(0, 180, 0);
             Obj("Waypoint0", p, 0, 0, 2);

@@ -42,6 +42,8 @@ public class FlyPlane : MonoBehaviour {
         dropPoint.transform.rotation = this.transform.rotation;
         blackImg.gameObject.SetActive(true);
         jumpBtn.gameObject.SetActive(false);
+        // The man is spawned once the screen has gone black.
+        Invoke("GetPlayer", 0.5f);
     }
 
     public void GetPlayer()

@@ -30,6 +30,18 @@ public class UIButton : MonoBehaviour
     public bool isEnabled = true;
 }
 
+/// <summary>Sends its function to its target when its button is clicked.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick()
+    {
+        if (target != null) target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+    }
+}
+
 /// <summary>Hit test of the UI: active objects with a UI part and a box collider, laid out in screen pixels.</summary>
 public class UICamera : MonoBehaviour
 {

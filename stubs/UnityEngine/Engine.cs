@@ -36,7 +36,7 @@ namespace UnityEngine
         /// <summary>Takes an object out of the scene: a prefab, found and updated only as its copies.</summary>
         public static GameObject MakePrefab(GameObject go) { go.isPrefab = true; return go; }
 
-        /// <summary>One frame of game time: Start, input, Update, agents, Invokes, coroutines, physics, destroys.</summary>
+        /// <summary>One frame of game time: Start, input, Update, agents, animations, Invokes, coroutines, physics, destroys.</summary>
         /// <param name="input">The frame's input events (button clicks and presses), handled at the start of the
         /// Update phase as the UI's own Update would; what they create starts next frame.</param>
         public static void Tick(float dt, Action input = null)
@@ -55,6 +55,7 @@ namespace UnityEngine
                 try { input(); } catch (Exception e) { Debug.LogException(e); }
             foreach (MonoBehaviour mb in live) if (mb.started && Runs(mb)) Guard(mb, "Update");
             NavMeshAgent.StepAll(Time.deltaTime);
+            Animation.StepAll();
 
             List<Invocation> due = invokes.FindAll(i => i.due <= Time.time);
             due.Sort((a, b) => a.due != b.due ? a.due.CompareTo(b.due) : a.seq.CompareTo(b.seq));

@@ -23,10 +23,12 @@ namespace UnityEngine
         public float speed = 1f;
         public string name { get { return clip.name; } }
         public float length { get { return clip.length; } }
-        /// <summary>A clip plays for length/speed seconds of game time, unless it loops.</summary>
-        internal bool Running
+        internal bool Running { get { return playing; } }
+        /// <summary>A clip plays for length/speed seconds of game time, unless it loops; the engine ends it in its
+        /// animation step after Update, so Update still sees it playing in the frame its time runs out.</summary>
+        internal void Step()
         {
-            get { return playing && (clip.wrapMode == WrapMode.Loop || speed == 0 || (Time.time - startTime) * Math.Abs(speed) < clip.length); }
+            if (playing && clip.wrapMode != WrapMode.Loop && speed != 0 && (Time.time - startTime) * Math.Abs(speed) >= clip.length) playing = false;
         }
     }
 
@@ -70,6 +72,11 @@ namespace UnityEngine
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.playing = false; }
         public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.Running) return true; return false; } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Running; }
+
+        internal static void StepAll()
+        {
+            foreach (Animation a in FindObjectsOfType<Animation>()) foreach (AnimationState s in a.States.Values) s.Step();
+        }
     }
 
     public class AudioClip : Object
