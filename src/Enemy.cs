@@ -2140,7 +2140,7 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Called every frame. Enemies freeze outside play, after game over, and in the CaiDan tutorial
+    /// Called every frame. Enemies freeze outside play, after game over, and in the level-mode tutorial
     /// on steps 4 to 12 of level 1 and 13 to 16 of level 2. DoPlay runs before ProcessEnemyAi, so
     /// animation follows the state left by the previous frame.
     /// </summary>

@@ -57,7 +57,7 @@ public class EnemyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// In General mode one wave holds the whole kill target. In Custom mode the size comes from
+    /// In Level mode one wave holds the whole kill target. In Custom mode the size comes from
     /// EveryWaveEnemyNums[_round], so _round must stay below that array's length.
     /// </summary>
     public void CreateOneWaveEnemy()
@@ -147,7 +147,7 @@ public class EnemyManager : MonoBehaviour
             ArrayList tempPoints = new ArrayList();
 
             tempPoints.Clear();
-            // Tutorial points replace the normal ones only on levels 1-2 in General mode while
+            // Tutorial points replace the normal ones only on levels 1-2 in Level mode while
             // TutorialIndex is below 15. Dogs and tanks appear only outside that case.
             if (UIMenuBase.CurrentSelectLevel < 3 && fubenpoints.Length > 0 && Data.MoShi == Data.Mode.Level && TutorialManager.TutorialIndex<15)
             {
@@ -186,7 +186,7 @@ public class EnemyManager : MonoBehaviour
 			} 
          }
 
-         // General mode puts one soldier on every point and ignores canCreateCount. Custom mode
+         // Level mode puts one soldier on every point and ignores canCreateCount. Custom mode
          // spawns canCreateCount soldiers at random points.
          if (Data.MoShi == Data.Mode.Level)
          {

@@ -446,7 +446,7 @@ public class UIGameIn : MonoBehaviour
                 InitGameBegin();
                 GameBeginUI.SetActive(true);
                 StartShowTime();
-                // General mode freezes time until okBtn closes the briefing.
+                // Level mode freezes time until okBtn closes the briefing.
                 Time.timeScale = 0f;
                 // Counts the guns flagged 1 for this level. With one or none, the switch button is
                 // hidden. gunsBtnOFFAndON records that so later code can hide it again.
@@ -569,7 +569,7 @@ public class UIGameIn : MonoBehaviour
         #endregion
         if (GameInUI.activeInHierarchy)
         {
-            // The minimap is hidden during the briefing, at game over, and during the General-mode
+            // The minimap is hidden during the briefing, at game over, and during the Level-mode
             // tutorial (index below 16).
             if (GameBeginUI.activeSelf || UIGameOver._instance.GameOverUI.activeSelf || (TutorialManager.TutorialIndex < 16 && Data.MoShi == Data.Mode.Level))
             {
@@ -597,7 +597,7 @@ public class UIGameIn : MonoBehaviour
                 Ranking.SetActive(true);
         }
         #region 按时间结束
-        // General mode ends on its level time limit. Custom mode ends once TimeCount passes
+        // Level mode ends on its level time limit. Custom mode ends once TimeCount passes
         // RenWuXianShi, but not while level select is open. The flag i lets game over fire only
         // once.
         if (Data.MoShi == Data.Mode.Level && !UIGameOver._instance.GameOverUI.activeSelf)
@@ -761,7 +761,7 @@ public class UIGameIn : MonoBehaviour
     }
 
     /// <summary>
-    /// Forsaken UI is hidden in General mode and shown in every other mode.
+    /// Forsaken UI is hidden in Level mode and shown in every other mode.
     /// </summary>
     public void InitForsakenUI()
     {

@@ -700,7 +700,7 @@ public class Tank : MonoBehaviour
 	{
 		this.man = gameObject.GetComponent<NavMeshAgent>();
 		
-		// Difficulty value is 100 in Adventure, DiRenZhiLi in Custom, and 1 otherwise.
+		// Difficulty value is 100 in Level mode and DiRenZhiLi in Custom mode.
 		int resChildCode = 100;
 		if (Data.MoShi == Data.Mode.Custom)
 		{
@@ -838,7 +838,7 @@ public class Tank : MonoBehaviour
 	{
 		if (Data.MoShi == Data.Mode.Level)
 		{
-			// Adventure also freezes tanks during tutorial steps 4–12 on level 1 and 13–16 on
+			// Level mode also freezes tanks during tutorial steps 4–12 on level 1 and 13–16 on
 			// level 2.
 			if (Data.YouxiZhuangTai != Data.GState.GAME_PLAY
 				|| Player.isGameOver

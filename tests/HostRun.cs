@@ -13,6 +13,17 @@ public sealed class HostRun
 
     public static string NewPrefs() { return Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid() + ".prefs"); }
 
+    /// <summary>A PlayerPrefs file that already holds these lines ("type TAB key TAB value", separated by "; ").</summary>
+    public static string Prefs(string lines)
+    {
+        string prefs = NewPrefs();
+        File.WriteAllText(prefs, lines.Replace("; ", "\n") + "\n");
+        return prefs;
+    }
+
+    /// <summary>Every level unlocked.</summary>
+    public static string Unlocked() { return Prefs("i\tCurrentLevel\t50"); }
+
     public static HostRun Play(string commands, string prefs = null)
     {
         ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")

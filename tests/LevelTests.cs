@@ -6,13 +6,6 @@ using Xunit;
 /// </summary>
 public class LevelTests
 {
-    static string Unlocked()
-    {
-        string prefs = HostRun.NewPrefs();
-        File.WriteAllText(prefs, "i\tCurrentLevel\t50\n");
-        return prefs;
-    }
-
     const string StartLevel2 = "click PlayBtn; click Level2; click PlayBtn; wait 1; show; wait 2; show; click okBtn";
 
     [Fact]
@@ -36,7 +29,7 @@ public class LevelTests
     [Fact]
     public void TheBriefingHoldsTimeAndOkStartsTheClock()
     {
-        HostRun r = HostRun.Play(StartLevel2 + "; wait 5.1; show", Unlocked());
+        HostRun r = HostRun.Play(StartLevel2 + "; wait 5.1; show", HostRun.Unlocked());
         string[] shows = r.Out.Split("state: ");
         Assert.Contains("TimeText: 03:00", shows[1]);
         Assert.Contains("TimeText: 03:00", shows[2]);
@@ -98,7 +91,7 @@ public class LevelTests
     [Fact]
     public void EnemiesShootBackAndDamageIsScaledByDefence()
     {
-        HostRun r = HostRun.Play(StartLevel2 + "; wait 6; show", Unlocked());
+        HostRun r = HostRun.Play(StartLevel2 + "; wait 6; show", HostRun.Unlocked());
         Assert.DoesNotContain("life: 100", r.Out.Split("state: ")[3]);
         using (Isolated h = new Isolated())
         {
@@ -129,7 +122,7 @@ public class LevelTests
             Assert.Contains("Fail: MISSION FAILED", after);
             Assert.Contains("RestartBtn", after);
         }
-        HostRun r = HostRun.Play(StartLevel2 + "; wait 30; click CloseBtn; wait 1; show", Unlocked());
+        HostRun r = HostRun.Play(StartLevel2 + "; wait 30; click CloseBtn; wait 1; show", HostRun.Unlocked());
         Assert.Contains("Fail: MISSION FAILED", r.Out);
     }
 

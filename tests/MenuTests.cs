@@ -6,13 +6,6 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-    static string Prefs(string lines)
-    {
-        string prefs = HostRun.NewPrefs();
-        File.WriteAllText(prefs, lines.Replace("; ", "\n") + "\n");
-        return prefs;
-    }
-
     [Fact]
     public void MainMenuButtonsAndEscapeByState()
     {
@@ -51,9 +44,9 @@ public class MenuTests
     [Fact]
     public void LevelSelectTakesOnlyUnlockedLevelsAndHoldsTheEnemyCount()
     {
-        HostRun r = HostRun.Play("click PlayBtn; click Level5; click PlayBtn; wait 1; show", Prefs("i\tCurrentLevel\t3"));
+        HostRun r = HostRun.Play("click PlayBtn; click Level5; click PlayBtn; wait 1; show", HostRun.Prefs("i\tCurrentLevel\t3"));
         Assert.Contains("Begin1: KILL 1 ENEMIES.", r.Out);
-        r = HostRun.Play("click PlayBtn; click Map2Btn; click NextBtn; show; click PreBtn; click Level3; click PlayBtn; wait 1; show", Prefs("i\tCurrentLevel\t3"));
+        r = HostRun.Play("click PlayBtn; click Map2Btn; click NextBtn; show; click PreBtn; click Level3; click PlayBtn; wait 1; show", HostRun.Prefs("i\tCurrentLevel\t3"));
         Assert.Contains("ModeDescText: Level 11 -- 20", r.Out);
         Assert.Contains("SHOOT 1 WITH M4A1 GUN.", r.Out);
         using (Isolated h = new Isolated())
@@ -76,7 +69,7 @@ public class MenuTests
     public void TheStoreUnlocksWithCoinsAndEquipsTheSelectedWeapon()
     {
         Assert.Contains("MessageText: There is not enough coins.", HostRun.Play("click PlayBtn; click WeaponsBtn; click WeaponW2; click UnlockBtn; show").Out);
-        using (Isolated h = new Isolated(Prefs("i\tcoinCount\t10000")))
+        using (Isolated h = new Isolated(HostRun.Prefs("i\tcoinCount\t10000")))
         {
             string store = h.Type("click PlayBtn; click WeaponsBtn; click WeaponW2; show; click UnlockBtn; show; click BuyBullet; show");
             string[] shows = store.Split("state: ");

@@ -6,13 +6,6 @@ using Xunit;
 /// </summary>
 public class SpecialLevelTests
 {
-    static string Unlocked()
-    {
-        string prefs = HostRun.NewPrefs();
-        File.WriteAllText(prefs, "i\tCurrentLevel\t50\n");
-        return prefs;
-    }
-
     static string Start(int level) { return "click PlayBtn; click Level" + level + "; click PlayBtn; wait 1; click okBtn"; }
 
     const string PlantMine = "; hold w; wait 0.6; letgo w; wait 0.2; show; click MineHandBtn; wait 0.5; press PutMineBtn; wait 2.5; show";
@@ -21,7 +14,7 @@ public class SpecialLevelTests
     [Fact]
     public void TheMineIsPlantedCountsDownAndBlowsTheDoorAway()
     {
-        HostRun r = HostRun.Play(Start(5) + PlantMine + "; hold s; wait 3; letgo s; wait 5; show; wait 8" + FireTwice + "; wait 2; show", Unlocked());
+        HostRun r = HostRun.Play(Start(5) + PlantMine + "; hold s; wait 3; letgo s; wait 5; show; wait 8" + FireTwice + "; wait 2; show", HostRun.Unlocked());
         string[] shows = r.Out.Split("state: ");
         Assert.Contains("MineHandBtn", shows[1]);
         Assert.Contains("TimeUilabel: 15 SEC TO MOVE AWAY FROM THE MINE!", shows[2]);
@@ -32,7 +25,7 @@ public class SpecialLevelTests
     [Fact]
     public void TheBlastHidesNearWoodAndLosesWhenThePlayerStaysNear()
     {
-        using (Isolated h = new Isolated(Unlocked()))
+        using (Isolated h = new Isolated(HostRun.Unlocked()))
         {
             h.Type(Start(5) + PlantMine);
             dynamic door = h.Call("GameObject", "FindGameObjectWithTag", "wood");
@@ -48,13 +41,13 @@ public class SpecialLevelTests
     public void TheHostageIsSavedByTheWaterOrLostWhenTimeRunsOut()
     {
         const string enter = "; hold w; wait 0.6; letgo w; wait 0.5";
-        HostRun r = HostRun.Play(Start(4) + enter + "; show; click TipBtn; show; click TipsPanel; wait 1" + FireTwice + "; wait 4; show", Unlocked());
+        HostRun r = HostRun.Play(Start(4) + enter + "; show; click TipBtn; show; click TipsPanel; wait 1" + FireTwice + "; wait 4; show", HostRun.Unlocked());
         string[] shows = r.Out.Split("state: ");
         Assert.Contains("TimeUilabel: 20 SEC TO SAVE THIS HOSTAGE!", shows[1]);
         Assert.Contains("buttons: PauseBtn SwitchBtn TipBtn", shows[1]);
         Assert.Contains("TipsText: SHOOT THE WATER TANK", shows[2]);
         Assert.Contains("Win: MISSION COMPLETE", shows[3]);
-        r = HostRun.Play(Start(4) + enter + "; wait 19; show; wait 2; show", Unlocked());
+        r = HostRun.Play(Start(4) + enter + "; wait 19; show; wait 2; show", HostRun.Unlocked());
         shows = r.Out.Split("state: ");
         Assert.Contains("TimeUilabel: 1 SEC TO SAVE THIS HOSTAGE!", shows[1]);
         Assert.Contains("Fail: MISSION FAILED", shows[2]);
@@ -63,12 +56,12 @@ public class SpecialLevelTests
     [Fact]
     public void AGunOnTheFloorIsPickedUpAndItsKillCountsForTheTask()
     {
-        HostRun r = HostRun.Play(Start(3) + "; wait 1.5; drag 500 240 0 -18; show; click PickUpGunBtn; wait 1.5; drag 500 240 0 18; press FireBtn; wait 0.3; release FireBtn; wait 2; show", Unlocked());
+        HostRun r = HostRun.Play(Start(3) + "; wait 1.5; drag 500 240 0 -18; show; click PickUpGunBtn; wait 1.5; drag 500 240 0 18; press FireBtn; wait 0.3; release FireBtn; wait 2; show", HostRun.Unlocked());
         string[] shows = r.Out.Split("state: ");
         Assert.Contains("GunName: M4A1", shows[1]);
         Assert.Contains("PickUpGunBtn", shows[1]);
         Assert.Contains("Win: MISSION COMPLETE", shows[2]);
-        using (Isolated h = new Isolated(Unlocked()))
+        using (Isolated h = new Isolated(HostRun.Unlocked()))
         {
             h.Type(Start(3) + "; wait 1.5; drag 500 240 0 -18");
             Assert.Equal(1, (int)h.Get("UIGameIn", "instance").pickGunId);
@@ -81,7 +74,7 @@ public class SpecialLevelTests
     [Fact]
     public void TheParachuteDropSpawnsTheManWithThePlanesCamera()
     {
-        using (Isolated h = new Isolated(Unlocked()))
+        using (Isolated h = new Isolated(HostRun.Unlocked()))
         {
             h.Type(Start(6) + "; wait 1");
             dynamic plane = ((dynamic)h.Call("GameObject", "Find", "Plane")).GetComponent(h.T("FlyPlane"));
