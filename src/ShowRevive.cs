@@ -17,6 +17,17 @@ public class ShowRevive : MonoBehaviour
     }
 
     /// <summary>
+    /// The offer goes away once the player is no longer dead, e.g. when a new game starts.
+    /// </summary>
+    void Update()
+    {
+        if (!Player.isGameOver)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
     /// The offer's buttons: ReviveBtn asks the SDK for the video, whose end comes back as the
     /// "ReviveVideoBack" message; CloseBtn declines.
     /// </summary>
