@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default, Once, Loop }
+    public enum WrapMode { Once, Loop }
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
     public class AnimationClip : Object
@@ -124,7 +124,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float farClipPlane = 1000f;
-        public float nearClipPlane = 0.3f;
         public bool orthographic;
         public float orthographicSize = 5f;
 
@@ -195,7 +194,6 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         public Rect pixelInset;
-        public Texture texture;
         public Color color = Color.gray;
     }
 

@@ -116,8 +116,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
     public class Rigidbody : Component
     {
         public float mass = 1f;
@@ -125,17 +123,8 @@ namespace UnityEngine
         public bool isKinematic;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Physics.fixedStep; break;
-                case ForceMode.Acceleration: velocity += force * Physics.fixedStep; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        /// <summary>A force applied for one physics step of 0.02 s.</summary>
+        public void AddForce(Vector3 force) { velocity += force / mass * Physics.fixedStep; }
     }
 
     public static class Physics
@@ -243,7 +232,6 @@ namespace UnityEngine
         }
         public bool SetDestination(Vector3 point) { target = point; hasTarget = true; stopped = false; return true; }
         public void Stop() { stopped = true; }
-        public void Resume() { stopped = false; }
         /// <summary>The path is the straight line, so it has no corners.</summary>
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { path.corners = new Vector3[0]; return true; }
 

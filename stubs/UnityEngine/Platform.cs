@@ -42,12 +42,11 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, W, A, S, D }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
@@ -68,9 +67,7 @@ namespace UnityEngine
         public static Vector3 mousePosition;
 
         public static bool GetKey(string name) { return held.Contains(name.ToLowerInvariant()); }
-        public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
-        public static bool GetKeyDown(string name) { return down.Contains(name.ToLowerInvariant()); }
-        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString().ToLowerInvariant()); }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
