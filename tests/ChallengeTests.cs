@@ -38,7 +38,7 @@ public class ChallengeTests
             h.Set("Data", "JiShaShu", 7);
             h.Get("EnemyManager", "instance").CreateOneWaveEnemy();
             h.Type("wait 0.1");
-            Assert.Equal(1, ((System.Array)h.Call("GameObject", "FindGameObjectsWithTag", "Gangsters")).Length);
+            Assert.Single((System.Array)h.Call("GameObject", "FindGameObjectsWithTag", "Gangsters"));
         }
     }
 

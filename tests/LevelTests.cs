@@ -193,7 +193,10 @@ public class LevelTests
             Assert.Equal(38.3f, (float)h.Get("Camera", "main").fov, 3);
             h.Type("click SlightBtn; wait 0.5; drag 500 240 200 0; hold d; wait 0.3");
             Assert.True(Playing(h, "footstep0"));
-            h.Type("letgo d");
+            h.Type("letgo d; drag 150 120 30 0");
+            dynamic stick = ((dynamic)h.Call("GameObject", "Find", "Joystick")).GetComponent(h.T("JoystickEvent"));
+            Assert.Equal(90f, (float)stick.JoystickBgImg.pixelInset.x);
+            Assert.False((bool)stick.JoystickBgImg.gameObject.activeSelf);
             h.Get("Data", "QiangZiDan")[0] = 1;
             h.Type("press FireBtn; wait 0.1");
             Assert.True(Playing(h, "AK47_shoot"));
