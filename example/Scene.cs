@@ -69,8 +69,6 @@ public static partial class Scene
 
     public static void Build()
     {
-        Screen.width = 800;
-        Screen.height = 480;
         Obj("Data").AddComponent<Data>();
         BuildAudio();
         Obj("FingerGestures").AddComponent<FingerGestures>();
