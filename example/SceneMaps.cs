@@ -29,7 +29,7 @@ public static partial class Scene
     {
         mb.gameLevelDates = new GameLevelData[LevelCount];
         for (int n = 1; n <= LevelCount; n++) mb.gameLevelDates[n - 1] = Level(n);
-        mb.challangeModel = new ChallageModel { EveryWaveEnemyNums = new[] { 2, 3, 3 }, DefaultEnemyIntelligence = 20f };
+        mb.challangeModel = new ChallageModel { EveryWaveEnemyNums = new[] { 2, 3, 3 } };
         mb.MapPrefabs = new GameObject[4];
         for (int m = 0; m < 4; m++) mb.MapPrefabs[m] = Map(m, mb.gameLevelDates);
     }
@@ -73,7 +73,7 @@ public static partial class Scene
             Transform bunker = Obj("Bunker", t, 0, 0, 6).transform;
             GameObject point = Off(Obj("MinePoint", bunker));
             Obj("Box001w", point.transform, 0, 0.5f, 0);
-            point.AddComponent<MineManager>().Fire = Off(Obj("MineFire", point.transform));
+            point.AddComponent<MineManager>().Fire = Off(Obj("MineFire", bunker));
             zone.AddComponent<MineTragger>().MinePoint = point;
             Box(Obj("WoodDoor", t, 0, 0, 6.5f, "wood"), new Vector3(0, 1.5f, 0), new Vector3(3, 3, 0.3f));
         }

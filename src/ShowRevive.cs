@@ -17,6 +17,19 @@ public class ShowRevive : MonoBehaviour
     }
 
     /// <summary>
+    /// The offer goes away once the game is over, e.g. when the level's time runs out.
+    /// </summary>
+    void Start()
+    {
+        Messenger<bool>.AddListener("showGameOver", GameOver);
+    }
+
+    void GameOver(bool win)
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
     /// The offer goes away once the player is no longer dead, e.g. when a new game starts.
     /// </summary>
     void Update()

@@ -391,6 +391,7 @@ public class UIGameIn : MonoBehaviour
             if (Data.ShiYongQiang != (int)GameLevelData.GunName.Grenade)
             {
                 Messenger<int>.Broadcast("switchWeapon", (int)GameLevelData.GunName.Grenade);
+                UpdateGameInData();
                 #region 指引
                 if (TutorialManager.TutorialIndex == 13)
                 {
@@ -1415,9 +1416,9 @@ public class UIGameIn : MonoBehaviour
             }
             if (levelData.Times != 0)
             {
-                TaskPn[TaskNums].transform.FindChild("sprite").GetComponent<UISprite>().spriteName = "baotou 2";
+                TaskPn[TaskNums].transform.FindChild("sprite").GetComponent<UISprite>().spriteName = "shijian";
                 TaskPn[TaskNums].transform.FindChild("label2").GetComponent<UILabel>().text = string.Empty;
-                TaskPn[TaskNums].transform.FindChild("label").GetComponent<UILabel>().text = "" + Data.HeadShotCount + "/" + levelData.EnemyNums;
+                TaskPn[TaskNums].transform.FindChild("label").GetComponent<UILabel>().text = "" + TimeCount + "/" + levelData.Times;
                 TaskNums++;
             }
             if (levelData.GunKillId != GameLevelData.GunName.NONE && Data.GunKillNums[(int)levelData.GunKillId] < levelData.GunKillNums)

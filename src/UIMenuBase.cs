@@ -483,8 +483,7 @@ public class UIMenuBase : MonoBehaviour {
 	 * 改变敌人智商
 	 */
 	public void OnIntelligent() {
-		// Every slider change resets intelligence to the challenge model's default.
-		Data.DiRenZhiLi = challangeModel.DefaultEnemyIntelligence;
+		Data.DiRenZhiLi = (int)(IntelligentSlider.sliderValue * 100) + 1.0f;
 		IntelligentText.text = "Terrorist Intelligent:          [00ff00]" + Data.DiRenZhiLi + "[-]";
 	}
 }

@@ -352,6 +352,7 @@ public class Tank : MonoBehaviour
 			gState = TankState.Die;
 			Destroy(GetComponent("NavMeshAgent"));
 			AudioManager.instance.PlayGDie();
+			gameObject.SendMessage("TankDieSound", SendMessageOptions.DontRequireReceiver);
 			StartCoroutine("DestoryEnmey");
 			GameObject[] objs = GameObject.FindGameObjectsWithTag("Gangsters");
 			
@@ -684,6 +685,7 @@ public class Tank : MonoBehaviour
 		if (Time.time - beginShootTime >= shootTimeInterval)
 		{
 			gameObject.SendMessage("StopSound", SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("TankAttackSound", SendMessageOptions.DontRequireReceiver);
 			if (playerObj == null)
 			{
 				playerObj = GameObject.Find("_Player");

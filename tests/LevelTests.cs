@@ -34,6 +34,12 @@ public class LevelTests
         Assert.Contains("TimeText: 03:00", shows[1]);
         Assert.Contains("TimeText: 03:00", shows[2]);
         Assert.Contains("TimeText: 02:55", shows[3]);
+        using (Isolated h = new Isolated(HostRun.Unlocked()))
+        {
+            h.Type(StartLevel2 + "; wait 2.1");
+            ((dynamic)((object[])h.Call("GameObject", "FindGameObjectsWithTag", "Gangsters"))[0]).SendMessage("ApplyDamage", false);
+            Assert.Contains("label: 1/4\n  label: 2/180", h.Type("show"));
+        }
     }
 
     [Fact]
@@ -60,6 +66,7 @@ public class LevelTests
         HostRun r = HostRun.Play(HostRun.StartLevel1 + "; wait 1.5; click GrenadeBtn; wait 1.5; show; click GrenadeBtn; show; press FireBtn; wait 0.3; release FireBtn; wait 3; show");
         string[] shows = r.Out.Split("state: ");
         Assert.Contains(" SwitchBtn ", shows[1]);
+        Assert.Contains("GunClipText: 0", shows[1]);
         Assert.Contains("GunClipText: 0", shows[2]);
         Assert.Contains("GrenadeCountText: 500", shows[2]);
         Assert.Contains("coins: 1900", shows[2]);
@@ -124,6 +131,8 @@ public class LevelTests
         }
         HostRun r = HostRun.Play(StartLevel2 + "; wait 30; click CloseBtn; wait 1; show", HostRun.Unlocked());
         Assert.Contains("Fail: MISSION FAILED", r.Out);
+        r = HostRun.Play(StartLevel2 + "; wait 185; show", HostRun.Unlocked());
+        Assert.DoesNotContain("ReviveBtn", r.Out.Split("state: GAME_OVER")[1]);
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class MenuTests
             Assert.False((bool)h.Get("Data", "ShenyinKai"));
             Assert.Equal(0, (int)h.Call("PlayerPrefs", "GetInt", "ismusic", 1));
             Assert.Contains("Adjust Sensitivity:     0.75", shown);
-            Assert.Contains("Terrorist Intelligent:          [00ff00]20[-]", shown);
+            Assert.Contains("Terrorist Intelligent:          [00ff00]31[-]", shown);
             h.Type("wait 1; click MusicToggle; wait 0.5");
             Assert.Equal("on", (string)menu.MusicToggle.spriteName);
             Assert.True((bool)h.Get("Data", "YinyueKai"));

@@ -34,6 +34,7 @@ public class SpecialLevelTests
             Assert.True((bool)door.activeSelf);
             Assert.Contains("Fail: MISSION FAILED", h.Type("wait 2; show"));
             Assert.False((bool)door.activeSelf);
+            Assert.NotNull(h.Call("GameObject", "Find", "MineFire"));
         }
     }
 
