@@ -105,7 +105,7 @@ void Awake () {
 	NewGameAudioSrc = gameObject.AddComponent("AudioSource") as AudioSource;				// 初始化新游戏开始音效
 	NewGameAudioSrc.loop = false;
 	NewGameAudioSrc.playOnAwake = false;
-	NewGameAudioSrc.clip = MineAudios[0];
+	NewGameAudioSrc.clip = NewGameAudios[0];
 	NewGameAudioSrc.volume = 1f;
 	NewGameAudioSrc.rolloffMode = AudioRolloffMode.Logarithmic;
 }

@@ -1448,13 +1448,13 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Within 13 m the enemy stops and fights. Otherwise the destination is set to the player's
-    /// current position again every frame.
+    /// Within 13 m and in sight the enemy stops and fights. Otherwise the destination is set to the
+    /// player's current position again every frame.
     /// </summary>
     void ProcessChaseState()
     {
 
-        if (IsInAttackRange())
+        if (IsInAttackRange() && FindPlayer())
         {
             man.Stop();
 
@@ -1707,7 +1707,7 @@ public class Enemy : MonoBehaviour
 
     /// <summary>
     /// Unreachable points are removed from list_idlePoint for good, so each later call only checks
-    /// points that passed before.
+    /// points that passed before. When none is reachable the list is kept and the enemy stays Idle.
     /// </summary>
     void SetIdleRandomState()
     {
@@ -1725,6 +1725,12 @@ public class Enemy : MonoBehaviour
             {
                 reachPoint.Add(list_idlePoint[i]);
             }
+        }
+
+        if (reachPoint.Count == 0)
+        {
+            SetIdleState();
+            return;
         }
 
         list_idlePoint = reachPoint.ToArray();

@@ -29,9 +29,9 @@ public class FlyPlane : MonoBehaviour {
         {
             return;
         }
-        // Moves speed units per frame toward the endPoint facing set in Start, without
-        // Time.deltaTime scaling.
-        transform.Translate(Vector3.forward * speed);
+        // Moves speed units per frame toward the endPoint, without Time.deltaTime scaling, and
+        // stops on it.
+        transform.position = Vector3.MoveTowards(transform.position, endPoint.position, speed);
 	}
 
     public void OnJumpButtonClick()

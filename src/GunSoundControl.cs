@@ -133,7 +133,7 @@ public class GunSoundControl : MonoBehaviour {
         if (!Data.ShenyinKai) {//收音器，是否已经取消 
             return;
         }
-        source.clip = BoltpullAudioClip;
+        source.clip = DeployAudioClip;
         source.Play();
     }
     /// <summary>

@@ -25,6 +25,7 @@ public class JoystickEvent : MonoBehaviour {
     float xMaxV = 750.0f;
     float yMaxV = 425.0f;
     float JoyStickXMax = 300;
+    int joystickFingerId;
     void Start() {
         
         // Converts screen pixels to an 800-wide reference, e.g. 0.5 on a 1600-pixel-wide screen.
@@ -46,8 +47,8 @@ public class JoystickEvent : MonoBehaviour {
     void Update() {
         for (int i = 0; i < Input.touchCount; i++) {
             Touch realTouch = Input.GetTouch(i);
-            // Only touches with x within JoyStickXMax and y within yMaxV show or hide the
-            // joystick.
+            // Only touches with x within JoyStickXMax and y within yMaxV show the joystick; the
+            // finger that showed it hides it wherever it is lifted.
             if (realTouch.position.x <= JoyStickXMax)
             {
                 if (realTouch.position.y <= yMaxV)
@@ -72,14 +73,15 @@ public class JoystickEvent : MonoBehaviour {
 
                         JoystickBgImg.gameObject.SetActive(true);
                         JoyStickImg.gameObject.SetActive(true);
-                    }
-                    else if (realTouch.phase == TouchPhase.Ended)
-                    {
-                        JoystickBgImg.gameObject.SetActive(false);
-                        JoyStickImg.gameObject.SetActive(false);
-                        JoystickS.ResetJoystick();
+                        joystickFingerId = realTouch.fingerId;
                     }
                 }
+            }
+            if (realTouch.phase == TouchPhase.Ended && realTouch.fingerId == joystickFingerId)
+            {
+                JoystickBgImg.gameObject.SetActive(false);
+                JoyStickImg.gameObject.SetActive(false);
+                JoystickS.ResetJoystick();
             }
         }
     }

@@ -420,6 +420,7 @@ public class Player : MonoBehaviour
 			moveAimDist = 0;
 		}
 		isMove = false;
+		isRun = false;
 		if ( !isIdle )
 		{
 			isIdle = true;
@@ -684,7 +685,7 @@ public class Player : MonoBehaviour
 				isPressedReload = false;
 			}else if ( isPressedSight ) {
 				AudioManager.instance.SwitchShotSound ();
-				if ( IsAWP () && !isTmpSight )
+				if ( IsAWP () && !isTmpSight && !isReload )
 				{
 					isSight = !isSight;
 					switchSightOrNo ();

@@ -42,20 +42,19 @@ public class SetLightMap : MonoBehaviour {
     /// <param name="_idx"></param>
     void SetCurLightMap(int _idx)
     {
-        // Allowing _idx up to Count keeps list_lightmap[i] in range, since the loop reads entries
-        // 0 to _idx - 1; _idx 3 uses the first three maps.
-        if (list_lightmap == null || list_lightmap.Count <= 0 || _idx > list_lightmap.Count)
+        // _idx picks one map of the list; _idx 0 uses the first.
+        if (list_lightmap == null || list_lightmap.Count <= 0 || _idx >= list_lightmap.Count)
         {
             return;
         }
         // Fog is on for list lightmaps and off for a single directly assigned texture.
         RenderSettings.fog = true;
-        LightmapData[] idx = new LightmapData[_idx];
+        LightmapData[] idx = new LightmapData[1];
         for (int i = 0; i < idx.Length; i++)
         {
             LightmapData data=new LightmapData();
           
-            data.lightmapFar = list_lightmap[i];
+            data.lightmapFar = list_lightmap[_idx];
             idx[i] = data;
         }
         LightmapSettings.lightmaps = idx;

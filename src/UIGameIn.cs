@@ -1483,9 +1483,12 @@ public class UIGameIn : MonoBehaviour
                 Vector3 disCamera2Enemy = Camera.main.transform.position - list[i].transform.position;
                 Vector3 camarVector = Camera.main.transform.forward;
                 // A positive dot of camera-minus-enemy with the camera forward means the enemy is
-                // behind the camera, so no marker is placed.
+                // behind the camera, so its marker is hidden.
                 if (Vector3.Dot(disCamera2Enemy, camarVector) > 0)
+                {
+                    showSigns[i].SetActive(false);
                     continue;
+                }
                 showSigns[i].SetActive(true);
                 showSigns[i].transform.position = actScreenPos;
             }

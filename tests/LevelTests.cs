@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -110,6 +111,18 @@ public class LevelTests
             h.Call("Data", "BaoCunFangYuLi", 100000);
             player.ApplyDamage(10f);
             Assert.Equal(90, (int)h.Get("Player", "CurLifeValue"));
+            dynamic soldier = ((object[])h.Call("GameObject", "FindGameObjectsWithTag", "Gangsters"))[0];
+            dynamic wall = Activator.CreateInstance(h.T("GameObject"), "Wall");
+            wall.transform.position = (dynamic)Activator.CreateInstance(h.T("Vector3"), 0f, 1.5f, 8f);
+            wall.AddComponent(h.T("BoxCollider")).size = (dynamic)Activator.CreateInstance(h.T("Vector3"), 6f, 3f, 0.5f);
+            soldier.transform.position = (dynamic)Activator.CreateInstance(h.T("Vector3"), 0f, 0f, 12f);
+            dynamic enemy = soldier.GetComponent(h.T("Enemy"));
+            enemy.gState = (dynamic)Enum.Parse(h.T("Enemy+EnemyState"), "Fighting");
+            h.Type("wait 0.2");
+            Assert.Equal("Chase", enemy.gState.ToString());
+            h.Type("wait 0.01");
+            Assert.Equal("Chase", enemy.gState.ToString());
+            Assert.True((float)soldier.transform.position.z < 12f);
         }
     }
 
@@ -217,7 +230,14 @@ public class LevelTests
             dynamic ui = h.Get("UIGameIn", "instance");
             Assert.True((bool)ui.bloodEndless.activeSelf);
             Assert.Contains("MessageText: There is not enough coins.Price:100", hud);
+            Assert.False((bool)ui.showSigns[0].activeSelf);
+            h.Type("drag 310 240 400 0");
             Assert.True((bool)ui.showSigns[0].activeSelf);
+            h.Type("drag 150 120 400 0");
+            Assert.False((bool)stick.JoystickBgImg.gameObject.activeSelf);
+            h.Get("Data", "QiangZiDan")[0] = 0;
+            h.Type("press FireBtn; wait 0.1; release FireBtn; click SlightBtn; wait 0.1; press FireBtn; wait 0.1; release FireBtn");
+            Assert.Equal(0, (int)h.Get("Data", "QiangZiDan")[0]);
         }
     }
 }

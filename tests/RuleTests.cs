@@ -61,6 +61,18 @@ public class RuleTests
         Assert.Equal(new[] { "Please input greater than 0", "Please Input Number!", "There is not enough coins." }, msgs);
         Messenger<string>.RemoveListener("showMsg", listen);
     }
+
+    [Fact]
+    public void TheLightmapIndexPicksOneMapOfTheList()
+    {
+        UnityEngine.Engine.LoadScene();
+        UnityEngine.GameObject go = new UnityEngine.GameObject("Lights");
+        go.SetActive(false);
+        SetLightMap lights = go.AddComponent<SetLightMap>();
+        lights.list_lightmap = new List<UnityEngine.Texture2D> { new UnityEngine.Texture2D(), new UnityEngine.Texture2D() };
+        go.SetActive(true);
+        Assert.Same(lights.list_lightmap[0], Assert.Single(UnityEngine.LightmapSettings.lightmaps).lightmapFar);
+    }
 }
 
 public class SavedDataTests
