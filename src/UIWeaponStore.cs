@@ -142,7 +142,7 @@ public class UIWeaponStore : MonoBehaviour{
 		
 			if(Data.YiYouQiang[selectWeapon]) {
 				Data.ShiYongQiang = selectWeapon;
-				if((Data.ShiYongQiang>=0)&&(Data.ShiYongQiang <=4))
+				if((Data.ShiYongQiang<=0)&&(Data.ShiYongQiang >=4))
 				Data.BaoCunDangQianJujiQiang (Data.ShiYongQiang);
 			}
 			

@@ -82,7 +82,7 @@ public class MenuTests
             Assert.True((bool)store3d.guns[1].activeSelf);
             Assert.False((bool)store3d.guns[0].activeSelf);
             Assert.Equal(3, (int)h.Get("Data", "SheSuPinJi")[1]);
-            h.Type("click BackBtn; click Level1; click PlayBtn; wait 1");
+            h.Type("click WeaponW1; click BackBtn; click Level1; click PlayBtn; wait 1");
             Assert.Equal(1, (int)h.Get("Data", "ShiYongQiang"));
         }
     }
