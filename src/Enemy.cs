@@ -203,7 +203,7 @@ public class Enemy : MonoBehaviour
     /// <summary>
     /// Within 20 m an enemy gets ready to fight or alerts its allies.
     /// </summary>
-    private float reayFightDis = 20f;
+    private float readyFightDis = 20f;
 
     /// <summary>
     /// Within 13 m an enemy stands and fights. Beyond that it chases.
@@ -294,7 +294,7 @@ public class Enemy : MonoBehaviour
     /// Sums straight segments from the current position through the path corners to the target.
     /// When no corners come back, the result is the plain straight-line distance.
     /// </summary>
-    float CalCulatePathLength(Vector3 targetPosition)
+    float CalculatePathLength(Vector3 targetPosition)
     {
         NavMeshPath path = new NavMeshPath();
         man.CalculatePath(targetPosition, path);
@@ -352,7 +352,7 @@ public class Enemy : MonoBehaviour
             towardPlayer = GameObject.Find("towardto").transform;
         }
 
-        if (GetTwoObjDistance(towardPlayer.position, transform.position) <= reayFightDis)
+        if (GetTwoObjDistance(towardPlayer.position, transform.position) <= readyFightDis)
         {
             CallFriend();
             SetReadyFightState();
@@ -363,7 +363,7 @@ public class Enemy : MonoBehaviour
     /// <summary>
     /// The delay leaves the death animation time to play before the object goes away.
     /// </summary>
-    IEnumerator DestoryEnmey()
+    IEnumerator DestroyEnemy()
     {
         yield return new WaitForSeconds(2);
         Destroy(GetComponent<Transform>().gameObject);
@@ -435,7 +435,7 @@ public class Enemy : MonoBehaviour
                 DoHideAi();
                 break;
             case EnemyState.RandomWalk:
-                DoRandowWalkAi();
+                DoRandomWalkAi();
                 break;
             case EnemyState.ReadyFight:
                 DoReadyFightAi();
@@ -862,7 +862,7 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    private void DoRandowWalkAi()
+    private void DoRandomWalkAi()
     {
         if (randomWalkTarget == null)
         {
@@ -1057,25 +1057,25 @@ public class Enemy : MonoBehaviour
 
         // y is cleared after normalizing, which shortens the vector. That is why the direction is
         // normalized again where the end point is built.
-        Vector3 toDriection = Vector3.Normalize(transform.position - towardPlayer.position);
-        toDriection.y = 0;
+        Vector3 toDirection = Vector3.Normalize(transform.position - towardPlayer.position);
+        toDirection.y = 0;
 
-        directionList.Add(toDriection);
+        directionList.Add(toDirection);
 
         // Seven candidate directions: straight away from the player, plus 30, 60 and 90 degrees to
         // each side.
         for (int i = 0; i < 3; i++)
         {
-            //end是从toDriection顺时针的方向
-            Vector3 end = Quaternion.AngleAxis((30 * (i + 1)), Vector3.up) * toDriection;
+            //end是从toDirection顺时针的方向
+            Vector3 end = Quaternion.AngleAxis((30 * (i + 1)), Vector3.up) * toDirection;
 
             directionList.Add(end);
         }
 
         for (int i = 0; i < 3; i++)
         {
-            //begin是从toDriection逆时针的方向
-            Vector3 begin = Quaternion.AngleAxis(-(30 * (i + 1)), Vector3.up) * toDriection;
+            //begin是从toDirection逆时针的方向
+            Vector3 begin = Quaternion.AngleAxis(-(30 * (i + 1)), Vector3.up) * toDirection;
             directionList.Add(begin);
         }
 
@@ -1094,9 +1094,9 @@ public class Enemy : MonoBehaviour
             // than 15 m of path away.
             Vector3 endPoint = towardPlayer.position + Vector3.Normalize(directionList[randomIndex]) * randDis;
 
-            if (IscanReachPoint(endPoint))
+            if (CanReachPoint(endPoint))
             {
-                if (CalCulatePathLength(endPoint) <= nextMinDistanceFight)
+                if (CalculatePathLength(endPoint) <= nextMinDistanceFight)
                 {
                     return endPoint;
                 }
@@ -1126,20 +1126,20 @@ public class Enemy : MonoBehaviour
     {
         int childCount = _parent.transform.childCount;
 
-        List<GameObject> pointListss = new List<GameObject>();
+        List<GameObject> pointList = new List<GameObject>();
 
         for (int i = 0; i < childCount; i++)
         {
-            pointListss.Add(_parent.transform.GetChild(i).gameObject);
+            pointList.Add(_parent.transform.GetChild(i).gameObject);
         }
 
-        list_idlePoint = pointListss.ToArray();
+        list_idlePoint = pointList.ToArray();
     }
 
     /// <summary>
     /// 判断targetpos是否可达
     /// </summary>
-    public bool IscanReachPoint(Vector3 targetPos)
+    public bool CanReachPoint(Vector3 targetPos)
     {
         NavMeshPath path = new NavMeshPath();
 
@@ -1160,7 +1160,7 @@ public class Enemy : MonoBehaviour
             return false;
         }
 
-        return GetTwoObjDistance(towardPlayer.position, transform.position) <= reayFightDis;
+        return GetTwoObjDistance(towardPlayer.position, transform.position) <= readyFightDis;
 
     }
 
@@ -1176,7 +1176,7 @@ public class Enemy : MonoBehaviour
 
     /// <summary>
     /// Every hit marks the player as having fired, which turns on the state quotas in DoAi and
-    /// stops the random pauses in DoRandowWalkAi. Damage is the current gun's damage times defense,
+    /// stops the random pauses in DoRandomWalkAi. Damage is the current gun's damage times defense,
     /// doubled for a headshot. For example, with gun damage 50 and defense 0.29, a body shot takes
     /// 14.5 and a headshot 29, so 100 HP falls after 7 body shots (101.5) or 4 headshots (116).
     /// </summary>
@@ -1269,10 +1269,9 @@ public class Enemy : MonoBehaviour
 
             AudioManager.instance.PlayGDie();
 
-            StartCoroutine("DestoryEnmey");
+            StartCoroutine("DestroyEnemy");
 
 
-            GameObject[] arr = GameObject.FindGameObjectsWithTag("Gangsters");
 
             if (Data.MoShi == Data.Mode.Custom)
             {
@@ -1481,7 +1480,7 @@ public class Enemy : MonoBehaviour
         switch (this.gState)
         {
             case EnemyState.Idle:
-                ProcesssIdleState();
+                ProcessIdleState();
                 break;
             case EnemyState.RandomWalk:
                 ProcessRandomWalk();
@@ -1558,7 +1557,7 @@ public class Enemy : MonoBehaviour
 
         if (towardPlayer != null)
         {
-            if (GetTwoObjDistance(towardPlayer.position, transform.position) <= reayFightDis)
+            if (GetTwoObjDistance(towardPlayer.position, transform.position) <= readyFightDis)
             {
                 SetFightState();
             }
@@ -1581,7 +1580,7 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    void ProcesssIdleState()
+    void ProcessIdleState()
     {
         // The interval is re-rolled every frame, so the idle wait ends somewhere between 1 and 2.1
         // s.
@@ -1721,7 +1720,7 @@ public class Enemy : MonoBehaviour
         for (int i = 0; i < list_idlePoint.Length; i++)
         {
 
-            if (IscanReachPoint(list_idlePoint[i].transform.position))
+            if (CanReachPoint(list_idlePoint[i].transform.position))
             {
                 reachPoint.Add(list_idlePoint[i]);
             }
@@ -1874,7 +1873,7 @@ public class Enemy : MonoBehaviour
                     pos.x += UnityEngine.Random.Range(-2.4f, -1.2f);
                 }
 
-                Transform t = Instantiate(GameController.instance.LineEffectTran, fireEffect.transform.position, Quaternion.LookRotation(-fireEffect.transform.position + pos)) as Transform;
+                Instantiate(GameController.instance.LineEffectTran, fireEffect.transform.position, Quaternion.LookRotation(-fireEffect.transform.position + pos));
             }
 
             // Misses use ammo too. Each shot lowers the clip by one.
@@ -2134,7 +2133,6 @@ public class Enemy : MonoBehaviour
 
         Quaternion q = Quaternion.LookRotation(towardPlayer.position - transform.position, Vector3.up);
 
-        Vector3 a = transform.rotation.eulerAngles;
 
         transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * 20f);
 

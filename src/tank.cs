@@ -26,7 +26,7 @@ public class Tank : MonoBehaviour
 
 	float hitPlayRandom = 0.5f;
 	float shootTimeInterval = 10.0f;
-	float reayFightDis = 50f;
+	float readyFightDis = 50f;
 	
 	public enum TankState
 	{
@@ -116,7 +116,7 @@ public class Tank : MonoBehaviour
 	/// Sums the straight segments from the tank through each path corner to the target. With no
 	/// corners, the result is just the straight distance; for example, (0,0,0) to (3,4,0) gives 5.
 	/// </summary>
-	private float CalCulatePathLength(Vector3 targetPosition)
+	private float CalculatePathLength(Vector3 targetPosition)
 	{
 		
 		//Create a path and ask for a path to the target by passing the
@@ -160,7 +160,7 @@ public class Tank : MonoBehaviour
 		}
 		// Distance is measured on the ground plane only, so a height difference never keeps the
 		// tank out of range.
-		if (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= reayFightDis)
+		if (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= readyFightDis)
 		{
 			SetReadyFightState();
 		}
@@ -169,7 +169,7 @@ public class Tank : MonoBehaviour
 	/// The two-second delay leaves time for the death animation and explosion before the object is
 	/// removed.
 	/// </summary>
-	IEnumerator DestoryEnmey()
+	IEnumerator DestroyEnemy()
 	{
 		yield return new WaitForSeconds(2f);
 		Destroy(GetComponent<Transform>().gameObject);
@@ -261,7 +261,7 @@ public class Tank : MonoBehaviour
 		Vector3 p2 = new Vector3(pos2.x, 0f, pos2.z);
 		return Vector3.Distance(p1, p2);
 	}
-	public bool IscanReachPoint(Vector3 targetPos)
+	public bool CanReachPoint(Vector3 targetPos)
 	{
 		NavMeshPath path = new NavMeshPath();
 		bool isReach = man.CalculatePath(targetPos, path);
@@ -278,7 +278,7 @@ public class Tank : MonoBehaviour
 		{
 			return false;
 		}
-		return (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= reayFightDis);
+		return (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= readyFightDis);
 	}
 
 	/// <summary>
@@ -353,8 +353,7 @@ public class Tank : MonoBehaviour
 			Destroy(GetComponent("NavMeshAgent"));
 			AudioManager.instance.PlayGDie();
 			gameObject.SendMessage("TankDieSound", SendMessageOptions.DontRequireReceiver);
-			StartCoroutine("DestoryEnmey");
-			GameObject[] objs = GameObject.FindGameObjectsWithTag("Gangsters");
+			StartCoroutine("DestroyEnemy");
 			
 			
 			
@@ -513,7 +512,7 @@ public class Tank : MonoBehaviour
 		switch (gState)
 		{
 			case TankState.Idle:
-				ProcesssIdleState();
+				ProcessIdleState();
 				break;
 			case TankState.RandomWalk:
 				ProcessRandomWalk();
@@ -556,7 +555,7 @@ public class Tank : MonoBehaviour
 		}
 		if (towardPlayer != null)
 		{
-			if (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= reayFightDis)
+			if (GetTwoObjDistance(towardPlayer.position, this.transform.position) <= readyFightDis)
 			{
 				SetFightState();
 			}
@@ -571,7 +570,7 @@ public class Tank : MonoBehaviour
 			SetReadyFightState();
 		}
 	}
-	void ProcesssIdleState()
+	void ProcessIdleState()
 	{
 		// The wait is redrawn every frame, so the switch comes somewhere between 1 and 2.1 s after
 		// entering Idle, and always by 2.1 s.
@@ -611,7 +610,7 @@ public class Tank : MonoBehaviour
 		}
 		for (int i =0; i < list_idlePoint.Length;i++)
 		{
-			if (IscanReachPoint (list_idlePoint[i].transform.position)) {
+			if (CanReachPoint (list_idlePoint[i].transform.position)) {
 				list.Add(list_idlePoint[i]);
 			}
 		}
@@ -640,9 +639,9 @@ public class Tank : MonoBehaviour
 	}
 	public void InitIdleWayPoints(GameObject _parent)
 	{
-		int childsCount = _parent.transform.childCount;
+		int childCount = _parent.transform.childCount;
 		List<GameObject> objList = new List<GameObject> ();
-		for (int i = 0; i < childsCount; i++)
+		for (int i = 0; i < childCount; i++)
 		{
 			objList.Add(_parent.transform.GetChild(i).gameObject);
 		}
@@ -779,15 +778,15 @@ public class Tank : MonoBehaviour
 			towardPlayer = GameObject.Find("towardto").transform;
 		}
 		Quaternion t = Quaternion.LookRotation(towardPlayer.position - transform.position, Vector3.up);
-		Vector3 oldePos = this.transform.rotation.eulerAngles;
+		Vector3 oldAngles = this.transform.rotation.eulerAngles;
 		this.transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * 5);
-		Vector3 currentPos = transform.rotation.eulerAngles - oldePos;
-		Vector3 pos = transform.eulerAngles;
+		Vector3 turn = transform.rotation.eulerAngles - oldAngles;
+		Vector3 angles = transform.eulerAngles;
 		// Pitch is zeroed so the hull stays level; the chained assignment also clears
-		// currentPos.z.
-		pos.x = currentPos.z = 0;
-		transform.eulerAngles = pos;
-		if (Mathf.Abs(currentPos.y) <= 0.1f)
+		// turn.z.
+		angles.x = turn.z = 0;
+		transform.eulerAngles = angles;
+		if (Mathf.Abs(turn.y) <= 0.1f)
 		{
 			return false;
 		}
@@ -807,13 +806,13 @@ public class Tank : MonoBehaviour
 			towardPlayer = GameObject.Find("towardto").transform;
 		}
 		Quaternion t = Quaternion.LookRotation(towardPlayer.position - transform.position, Vector3.up);
-		Vector3 oldePos = this.transform.rotation.eulerAngles;
+		Vector3 oldAngles = this.transform.rotation.eulerAngles;
 		this.transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * 5);
-		Vector3 currentPos = transform.rotation.eulerAngles - oldePos;
-		Vector3 pos = transform.eulerAngles;
-		pos.x = currentPos.z = 0;
-		transform.eulerAngles = pos;
-		return (Mathf.Abs(currentPos.y) > 0.2f);
+		Vector3 turn = transform.rotation.eulerAngles - oldAngles;
+		Vector3 angles = transform.eulerAngles;
+		angles.x = turn.z = 0;
+		transform.eulerAngles = angles;
+		return (Mathf.Abs(turn.y) > 0.2f);
 	}
 	void TowardPlayerQuick()
 	{
@@ -822,18 +821,17 @@ public class Tank : MonoBehaviour
 			towardPlayer = GameObject.Find("towardto").transform;
 		}
 		// Aims 0.7 below the towardto point.
-		Vector3 _v3 = new Vector3(towardPlayer.position.x, towardPlayer.position.y - 0.7f, towardPlayer.position.z);
+		Vector3 aimPoint = new Vector3(towardPlayer.position.x, towardPlayer.position.y - 0.7f, towardPlayer.position.z);
 
 
-		Quaternion t = Quaternion.LookRotation(_v3 - headobj.transform.position, _v3 - headobj.transform.position);
-		Vector3 oldePos = headobj.transform.rotation.eulerAngles;
+		Quaternion t = Quaternion.LookRotation(aimPoint - headobj.transform.position, aimPoint - headobj.transform.position);
 		headobj.transform.rotation = Quaternion.Slerp(headobj.transform.rotation, t, Time.deltaTime * 20);
 
 
-		Vector3 currentPos = headobj.transform.eulerAngles;
+		Vector3 angles = headobj.transform.eulerAngles;
 		// Roll is cleared so the turret never tilts sideways.
-		currentPos.z = 0;
-		headobj.transform.eulerAngles = currentPos;
+		angles.z = 0;
+		headobj.transform.eulerAngles = angles;
 	}
 	
 	void Update()
