@@ -1216,7 +1216,7 @@ public class Enemy : MonoBehaviour
             gBlood = 0;
             if (bHitHead)
             {
-                rewardCoins = (int)(1.3f * (float)rewardCoins);
+                rewardCoins = (int)(1.3f * rewardCoins);
 
                 Messenger<string>.Broadcast("showKillEnemyMsg", "Headshot! +" + rewardCoins + " coins");
 
@@ -1657,13 +1657,13 @@ public class Enemy : MonoBehaviour
 
             if (i + 1 == index)
             {
-                UIGameIn.instance.rankings[i].transform.FindChild("name").transform.GetComponent<UILabel>().text = ("you"); ;
+                UIGameIn.instance.rankings[i].transform.FindChild("name").transform.GetComponent<UILabel>().text = "you";
             }
             else
             {
                 // AI names are taken in order and skip the player's row, so t advances only on
                 // rows that are not the player's.
-                UIGameIn.instance.rankings[i].transform.FindChild("name").transform.GetComponent<UILabel>().text = (UIGameIn.instance.RankName[t++]);
+                UIGameIn.instance.rankings[i].transform.FindChild("name").transform.GetComponent<UILabel>().text = UIGameIn.instance.RankName[t++];
             }
         }
     }
@@ -1946,7 +1946,7 @@ public class Enemy : MonoBehaviour
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint");
         }
 
-        man = GetComponent<NavMeshAgent>() as NavMeshAgent;
+        man = GetComponent<NavMeshAgent>();
 
         BfTexture();
 
@@ -1970,7 +1970,7 @@ public class Enemy : MonoBehaviour
         // The local defense shadows the field until it is copied across. Lower defense means less
         // damage taken per hit, so higher levels make tougher enemies. Level 1 gives 0.29, and
         // level 10 or more hits the 0.2 floor.
-        float defense = 0.3f - (float)(level) * 0.01f;
+        float defense = 0.3f - level * 0.01f;
 
         if (defense < 0.2f)
         {
@@ -1986,7 +1986,7 @@ public class Enemy : MonoBehaviour
         // moveFight and moveToMoveFight are static, so every enemy's Start overwrites the value
         // shared by all of them. Level 1 caps the random range at 0.12, and level 20 or more caps
         // it at 0.5.
-        moveFight = (float)(level) * 0.02f + 0.1f;
+        moveFight = level * 0.02f + 0.1f;
 
         if (moveFight > 0.5f)
         {
@@ -1995,7 +1995,7 @@ public class Enemy : MonoBehaviour
 
         moveFight = UnityEngine.Random.Range(0.1f, moveFight);
 
-        moveToMoveFight = (float)(level) * 0.05f + 0.1f;
+        moveToMoveFight = level * 0.05f + 0.1f;
 
         if (moveToMoveFight >= 0.8f)
         {
@@ -2010,28 +2010,28 @@ public class Enemy : MonoBehaviour
 
         // Damage dealt to the player is 1.5 at level 1 and 43.2 at level 140. The cap of 45 is
         // first reached at level 146.
-        float leve = (float)(level) * 0.3f + 1.2f;
+        float damage = level * 0.3f + 1.2f;
 
-        if (leve > 45)
+        if (damage > 45)
         {
-            leve = 45;
+            damage = 45;
         }
 
-        this.attackforce = leve;
+        this.attackforce = damage;
 
         #endregion
 
         #region 几率击中玩家
         // After the clamp the ceiling is always 0.8, so each enemy's hit chance is uniform between
         // 0.15 and 0.8.
-        float leve2 = 0.9f;
+        float hitChanceCap = 0.9f;
 
-        if (leve2 > 0.8f)
+        if (hitChanceCap > 0.8f)
         {
-            leve2 = 0.8f;
+            hitChanceCap = 0.8f;
         }
 
-        hitPlayRandom = UnityEngine.Random.Range(0.15f, leve2);
+        hitPlayRandom = UnityEngine.Random.Range(0.15f, hitChanceCap);
 
         MoveShootRandom = hitPlayRandom;
         #endregion
@@ -2039,9 +2039,7 @@ public class Enemy : MonoBehaviour
         #region 杀死后的奖励金币
         // Coins scale inversely with defense. Level 1 gives (int)(4 / 0.29) = 13 coins, and a
         // headshot raises that to (int)(1.3 * 13) = 16.
-        int besdefense = (int)(4 / defense);
-
-        rewardCoins = besdefense;
+        rewardCoins = (int)(4 / defense);
 
         #endregion
 

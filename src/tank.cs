@@ -669,8 +669,7 @@ public class Tank : MonoBehaviour
 	}
 	void SetSpd(float _spd)
 	{
-		float targetSpd = _spd;
-		 man.speed = targetSpd;
+		man.speed = _spd;
 	}
 
 	void attack()
@@ -702,23 +701,23 @@ public class Tank : MonoBehaviour
 		this.man = gameObject.GetComponent<NavMeshAgent>();
 		
 		// Difficulty value is 100 in Level mode and DiRenZhiLi in Custom mode.
-		int resChildCode = 100;
+		int difficulty = 100;
 		if (Data.MoShi == Data.Mode.Custom)
 		{
 			// 自定义模式敌人的抵抗值根据难度系数 变化  
-			resChildCode = (int)Data.DiRenZhiLi;
+			difficulty = (int)Data.DiRenZhiLi;
 		}
 		else if (Data.MoShi == Data.Mode.Level)
 		{
-			resChildCode = 100;
+			difficulty = 100;
 		}
 		else
 		{
-			resChildCode = 1;
+			difficulty = 1;
 		}
 		// With a difficulty value of 1, defense is 0.29. From 10 upward it hits the 0.2 floor,
 		// which makes hits weakest.
-		float defense = 0.3f - resChildCode * 0.01f;
+		float defense = 0.3f - difficulty * 0.01f;
 		if (defense < 0.2f)
 		{
 			defense = 0.2f;
@@ -727,23 +726,23 @@ public class Tank : MonoBehaviour
 		this.defense = defense;
 		// moveFight and moveToMoveFight are static, so the last tank to start sets them for all
 		// tanks.
-		moveFight = resChildCode * 0.02f + 0.1f;
+		moveFight = difficulty * 0.02f + 0.1f;
 		if (moveFight > 0.5f)
 		{
 			moveFight = 0.5f;
 		}
 		moveFight = UnityEngine.Random.Range(0.1f, moveFight);
 
-		moveToMoveFight = resChildCode * 0.05f + 0.1f;
+		moveToMoveFight = difficulty * 0.05f + 0.1f;
 		if (moveToMoveFight >= 0.8f)
 		{
 			moveToMoveFight = 0.8f;
 		}
-		moveToMoveFight = UnityEngine.Random.Range(0.1f, moveToMoveFight);;
+		moveToMoveFight = UnityEngine.Random.Range(0.1f, moveToMoveFight);
 		
 		// A difficulty value of 1 gives 1.35 and 100 gives 16.2. The 45 cap is reached only from
 		// 292.
-		attackforce = resChildCode * 0.15f + 1.2f;
+		attackforce = difficulty * 0.15f + 1.2f;
 		if (attackforce > 45f)
 		{
 			attackforce = 45f;
@@ -751,7 +750,7 @@ public class Tank : MonoBehaviour
 		
 		// A difficulty value of 100 reaches the 0.8 cap exactly; 1 gives 0.305 before the random
 		// draw.
-		hitPlayRandom = 0.3f + resChildCode * 0.005f;
+		hitPlayRandom = 0.3f + difficulty * 0.005f;
 		if (hitPlayRandom > 0.8f)
 		{
 			hitPlayRandom = 0.8f;
