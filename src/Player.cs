@@ -8,9 +8,9 @@ using UnityEngine;
 public class Player : MonoBehaviour
 {
 	public static int CurLifeValue = 100;
-	public static float ShootingInterval = (float)0.15;
-	private static GUITexture armGuiTextures0;
-	private static GUITexture armGuiTextures1;
+	public static float ShootingInterval = 0.15f;
+	private static GUITexture aimGuiTextures0;
+	private static GUITexture aimGuiTextures1;
 	public Transform MuzzlePos;
 	private CharacterController charCtrl;
 	private float startShootTime;
@@ -30,12 +30,12 @@ public class Player : MonoBehaviour
 	private Vector3 aimSightVec3;
 	public static bool isSight;
 	private static GameObject sightObj;
-	private float standMoveSpeed = (float)5;
-	private float squatMoveSpeed = (float)2.5;
-	private float moveSpeed = (float)5;
+	private float standMoveSpeed = 5f;
+	private float squatMoveSpeed = 2.5f;
+	private float moveSpeed = 5f;
 	private bool isTmpSight;
-	private float stepD = (float)0.04;
-	private float runSpeed = (float)1.5;
+	private float stepD = 0.04f;
+	private float runSpeed = 1.5f;
 	public static bool isGameOver;
 	public static GameController GameCtrl;
 	public static bool isPressedFire;
@@ -54,9 +54,9 @@ public class Player : MonoBehaviour
 	private bool isRun;
 	private bool isIdle;
 	private bool isAniJump;
-	private Vector3 nomal;
+	private Vector3 pushDirection;
 	private bool isBoomPlayer;
-	private float isBoomStartTime;
+	private float boomStartTime;
 	private bool isRunToShoot;
 	private Vector2 prePos;
 	
@@ -85,7 +85,7 @@ public class Player : MonoBehaviour
 	public void DoHide ()
 	{
 		Vector3 pos = PlayerCtrl.transform.position;
-		pos.y -= ( float ) 0.7;
+		pos.y -= 0.7f;
 		PlayerCtrl.transform.position = pos;
 		moveSpeed = squatMoveSpeed;
 		IsSquat = true;
@@ -110,13 +110,13 @@ public class Player : MonoBehaviour
 			BroadcastMessage ( "shootJump", SendMessageOptions.DontRequireReceiver );
 		}
 		
-		if ( Time.time - startDoJump < ( float ) 0.3 )
+		if ( Time.time - startDoJump < 0.3f )
 		{
 			Vector3 moveVal;
 			moveVal.x = moveVal.z = 0;
-			moveVal.y = ( float ) 7 * Time.deltaTime;
+			moveVal.y = 7f * Time.deltaTime;
 			charCtrl.Move ( moveVal );
-		}else if ( Time.time - startDoJump > ( float ) 0.6 ){
+		}else if ( Time.time - startDoJump > 0.6f ){
 			isJump = false;
 			isAniJump = false;
 		}
@@ -219,7 +219,7 @@ public class Player : MonoBehaviour
 		}else {
 			// Shooting stays off until setShoot re-enables it, which limits the player to one
 			// grenade throw at a time.
-			Invoke ( "ThrowGrenade", ( float ) 1.4 );
+			Invoke ( "ThrowGrenade", 1.4f );
 			enableShoot = false;
 			BroadcastMessage ( "shoot1", SendMessageOptions.DontRequireReceiver );
 		}
@@ -245,11 +245,11 @@ public class Player : MonoBehaviour
 	
 	public void initPlay ()
 	{
-		armGuiTextures0 = GameController.instance.AimTexture1;
-		armGuiTextures1 = GameController.instance.AimTexture2;
+		aimGuiTextures0 = GameController.instance.AimTexture1;
+		aimGuiTextures1 = GameController.instance.AimTexture2;
 		// Both aim points start at screen centre, e.g. (640, 360) on a 1280x720 screen.
-		aimSightVec3.x = Screen.width * ( float ) 0.5;
-		aimSightVec3.y = Screen.height * ( float ) 0.5;
+		aimSightVec3.x = Screen.width * 0.5f;
+		aimSightVec3.y = Screen.height * 0.5f;
 		aimSightVec3.z = 0;
 		aimVec3 = aimSightVec3;
 		charCtrl = GetComponent<CharacterController>();
@@ -291,17 +291,17 @@ public class Player : MonoBehaviour
 	private void MoveGuns ()
 	{
 		float per = Time.deltaTime * stepD;
-		if ( Mathf.Abs ( per ) > ( float ) 0.016 )
+		if ( Mathf.Abs ( per ) > 0.016f )
 		{
-			if ( per < ( float ) 0 ) {
-				per = -( float ) 0.015;
+			if ( per < 0f ) {
+				per = -0.015f;
 			}else {
-				per = ( float ) 0.015;
+				per = 0.015f;
 			}
 		}
 		moveAimDist += per;
 		WeaponObject.transform.Translate ( Vector3.forward * per );
-		if ( moveAimDist >= ( float ) 0.015 )
+		if ( moveAimDist >= 0.015f )
 		{
 			// Reversing the sign of stepD turns the bob around at each end of its range.
 			stepD = -Mathf.Abs ( stepD );
@@ -310,16 +310,16 @@ public class Player : MonoBehaviour
 		}
 	}
 	
-	public void BoomPlayerInit ( Vector3 nomar )
+	public void BoomPlayerInit ( Vector3 direction )
 	{
-		nomal = nomar;
+		pushDirection = direction;
 		isBoomPlayer = true;
-		isBoomStartTime = Time.time;
+		boomStartTime = Time.time;
 	}
 	
 	/// <summary>
-	/// Pushes the player along nomal, taken in player space, at 3 units per second; Update calls it
-	/// for 1 s after BoomPlayerInit.
+	/// Pushes the player along pushDirection, taken in player space, at 3 units per second; Update
+	/// calls it for 1 s after BoomPlayerInit.
 	/// </summary>
 	public void BoomPlayer ()
 	{
@@ -327,8 +327,8 @@ public class Player : MonoBehaviour
 		{
 			MoveGuns ();
 			SpeedUp ();
-			Vector3 nomalVec = PlayerCtrl.transform.TransformDirection ( nomal );
-			charCtrl.Move ( nomalVec * Time.deltaTime * 3 );
+			Vector3 pushVec = PlayerCtrl.transform.TransformDirection ( pushDirection );
+			charCtrl.Move ( pushVec * Time.deltaTime * 3 );
 		}
 	}
 	
@@ -346,7 +346,7 @@ public class Player : MonoBehaviour
 			}
 			// A dead zone of 0.15 on either axis; inside it the speed resets and the gun bob is
 			// undone.
-			if ( Mathf.Abs ( position.y ) >= ( float ) 0.15 || Mathf.Abs ( position.x ) >= ( float ) 0.15 )
+			if ( Mathf.Abs ( position.y ) >= 0.15f || Mathf.Abs ( position.x ) >= 0.15f )
 			{
 				if ( isSight )
 				{
@@ -354,29 +354,29 @@ public class Player : MonoBehaviour
 					isMove = true;
 					enableShoot = true;
 					BroadcastMessage ( "walk", SendMessageOptions.DontRequireReceiver );
-					runSpeed = ( float ) 1;
+					runSpeed = 1f;
 				}else if ( isRunToShoot ) {
 					isIdle = false;
 					isMove = true;
 					enableShoot = true;
 					BroadcastMessage ( "walk", SendMessageOptions.DontRequireReceiver );
-					runSpeed = ( float ) 1;
+					runSpeed = 1f;
 				} else {
 					// Only a strong forward or back push past 0.48 runs at 1.5 times speed;
 					// sideways is always a walk.
-					if ( position.y > ( float ) 0.48 || position.y < ( float ) -0.48 )
+					if ( position.y > 0.48f || position.y < -0.48f )
 					{
 						isMove = true;
 						isIdle = false;
 						isRun = true;
 						BroadcastMessage ( "run", SendMessageOptions.DontRequireReceiver );
-						runSpeed = ( float ) 1.5;
+						runSpeed = 1.5f;
 					}else{
 						isIdle = false;
 						isMove = true;
 						isRun = false;
 						BroadcastMessage ( "walk", SendMessageOptions.DontRequireReceiver );
-						runSpeed = ( float ) 1;
+						runSpeed = 1f;
 					}
 				}
 				MoveGuns ();
@@ -430,21 +430,21 @@ public class Player : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// qz is true for a manual reload. Returns false only when no reload was needed or one is
-	/// already running. A manual reload with a full magazine is refused. An automatic one happens
+	/// manual is true when the player asked for the reload. Returns false only when no reload was
+	/// needed or one is already running. A manual reload with a full magazine is refused. An automatic one happens
 	/// only when the magazine is empty.
 	/// </summary>
-	private bool ReloadGun ( bool qz )
+	private bool ReloadGun ( bool manual )
 	{
 		if ( isReload )
 		{
 			return false;
 		}
-		if ( !qz && Data.QiangZiDan [Data.ShiYongQiang] != 0 )
+		if ( !manual && Data.QiangZiDan [Data.ShiYongQiang] != 0 )
 		{
 			return false;
 		} 
-		if ( qz && Data.QiangZiDan [Data.ShiYongQiang] == Data.YiheZidanShu [Data.ShiYongQiang] )
+		if ( manual && Data.QiangZiDan [Data.ShiYongQiang] == Data.YiheZidanShu [Data.ShiYongQiang] )
 		{
 			return false;
 		}
@@ -502,7 +502,7 @@ public class Player : MonoBehaviour
 			float curtime = Time.time - startShootTime;
 			if ( Data.ShiYongQiang == 5 )
 			{
-				if ( curtime >= ( float ) 0.25 )
+				if ( curtime >= 0.25f )
 				{
 					Data.SheJiShu ++;
 					doShoot ();
@@ -537,13 +537,13 @@ public class Player : MonoBehaviour
 	/// </summary>
 	private void ShowAim ()
 	{
-		if ( Time.time - startShootTime >= ( float ) 0.2 )
+		if ( Time.time - startShootTime >= 0.2f )
 		{
-			armGuiTextures1.enabled = false;
-			armGuiTextures0.enabled = true;
+			aimGuiTextures1.enabled = false;
+			aimGuiTextures0.enabled = true;
 		}else {
-			armGuiTextures0.enabled = false;
-			armGuiTextures1.enabled = true;
+			aimGuiTextures0.enabled = false;
+			aimGuiTextures1.enabled = true;
 		}
 	}
 	
@@ -560,7 +560,7 @@ public class Player : MonoBehaviour
 		}else {
 			// Speed rises 10 units per second, so standing reaches 5 in 0.5 s; the clamp is
 			// applied the frame after it overshoots.
-			moveSpeed += Time.deltaTime * ( float ) 10;
+			moveSpeed += Time.deltaTime * 10f;
 		}
 	}
 	
@@ -571,8 +571,8 @@ public class Player : MonoBehaviour
 			Camera.mainCamera.fov = Data.ShiJiao;
 			sightObj.SetActiveRecursively ( true );
 			WeaponObject.SetActiveRecursively ( false );
-			armGuiTextures0.enabled = false;
-			armGuiTextures1.enabled = false;
+			aimGuiTextures0.enabled = false;
+			aimGuiTextures1.enabled = false;
 			enableShoot = true;
 		}else {
 			Camera.mainCamera.fov = 60;
@@ -592,7 +592,7 @@ public class Player : MonoBehaviour
 		if ( Data.YouxiZhuangTai == Data.GState.GAME_PLAY )
 		{
 			// Counts as continuous fire for 0.1 s after each shot.
-			if ( Time.time - shootContinueTime < ( float ) 0.1 )
+			if ( Time.time - shootContinueTime < 0.1f )
 			{
 				IsInShootContinue = true;
 			}else{
@@ -600,7 +600,7 @@ public class Player : MonoBehaviour
 			}
 			if ( isBoomPlayer )
 			{
-				if ( Time.time - isBoomStartTime < 1.0f )
+				if ( Time.time - boomStartTime < 1.0f )
 				{
 					BoomPlayer ();
 				}else {
@@ -612,7 +612,7 @@ public class Player : MonoBehaviour
 		{
 			if ( !charCtrl.isGrounded ) {
 				// A simple fixed fall speed of 5.1 units per second, used in place of gravity.
-				charCtrl.Move ( Vector3.down * ( float ) 5.1 * Time.deltaTime );
+				charCtrl.Move ( Vector3.down * 5.1f * Time.deltaTime );
 			}
 			if ( !isSight ) {
 				ShowAim ();
@@ -626,7 +626,7 @@ public class Player : MonoBehaviour
 			{
 				// On map 2, falling below -10 is fatal; setting ReviveTimes to 10 ensures game
 				// over instead of a revive.
-				if ( transform.position.y < ( float ) -10 && !isGameOver )
+				if ( transform.position.y < -10f && !isGameOver )
 				{
 					AudioManager.instance.PlayGDie ();
 					ShowRevive.ReviveTimes = 10;
@@ -647,23 +647,23 @@ public class Player : MonoBehaviour
 				//鍵盤
 				if ( Input.GetKey ( "w" ) )
 				{
-					joystickS.position.x = ( float ) 0;
-					joystickS.position.y = ( float ) 0.5;
+					joystickS.position.x = 0f;
+					joystickS.position.y = 0.5f;
 					MovePlayer ();
 				}else if ( Input.GetKey ( "s" ) )
 				{
-					joystickS.position.x = ( float ) 0;
-					joystickS.position.y = ( float ) -0.5;
+					joystickS.position.x = 0f;
+					joystickS.position.y = -0.5f;
 					MovePlayer ();
 				}else if ( Input.GetKey ( "a" ) )
 				{
-					joystickS.position.x = ( float ) -0.5;
-					joystickS.position.y = ( float ) 0;
+					joystickS.position.x = -0.5f;
+					joystickS.position.y = 0f;
 					MovePlayer ();
 				}else if ( Input.GetKey ( "d" ) )
 				{
-					joystickS.position.x = ( float ) 0.5;
-					joystickS.position.y = ( float ) 0;
+					joystickS.position.x = 0.5f;
+					joystickS.position.y = 0f;
 					MovePlayer ();
 				}else{
 					moveSpeed = 0;

@@ -9,7 +9,7 @@ public class ShowMessageInfo : MonoBehaviour
 	private bool isShowInfo;
 	private float startTime;
 	
-	private float showDuration = ( float ) 3.0;
+	private float showDuration = 3.0f;
 	
 	private void Awake ()
 	{
