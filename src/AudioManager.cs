@@ -179,7 +179,7 @@ public void PauseMusic()
 		menuBgm.Pause();
 	}
 }
-public void PenalButtonClickAudio()
+public void PanelButtonClickAudio()
 {
 	if(Data.ShenyinKai==true){
 		MineAudioSrc.clip = MineAudios[2];

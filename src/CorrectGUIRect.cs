@@ -38,7 +38,7 @@ public class CorrectGUIRect : MonoBehaviour
 	}
 	
 	private void CorrectTexture(GUITexture guiTexture) {
-		// This funciton recomputes GUITexture's pixelInset value.
+		// This function recomputes GUITexture's pixelInset value.
 		Rect iRect = guiTexture.pixelInset;
 		// Square insets use xBili for their height as well, so they stay square on any aspect
 		// ratio.

@@ -77,26 +77,26 @@ public class EnemyManager : MonoBehaviour
         // Random.Range(float, float) can return its maximum, so the truncated roll is 1 or 2, and
         // 3 only on an exact hit.
         float count = Data.DiRenZhiLi * (0.1f) + 1;
-        if (count > _roundEnemyNum) { count = (int)_roundEnemyNum; }
+        if (count > _roundEnemyNum) { count = _roundEnemyNum; }
       
         
         Enemy.fightingGCount = (int)Random.Range(1, count);
 
-		int resetEnemy = (int)(_roundEnemyNum- Enemy.fightingGCount);
+		int restEnemy = _roundEnemyNum- Enemy.fightingGCount;
 		
-		if(resetEnemy>=1)
+		if(restEnemy>=1)
 		{
             // The cap is raised by 0.1 so that x itself survives truncation: x = 2 rolls in [1,
             // 2.1], giving 1 or 2.
-            float x = count > resetEnemy ? resetEnemy : count;
+            float x = count > restEnemy ? restEnemy : count;
 
 			Enemy.randomWalkGCount =(int)(Random.Range(1, x+0.1f));
 		}
         // Whatever is left after fighters and walkers may take the hide role, capped the same way.
-        resetEnemy =  (int)(_roundEnemyNum - Enemy.fightingGCount - Enemy.randomWalkGCount);
-        if (resetEnemy >= 1)
+        restEnemy =  _roundEnemyNum - Enemy.fightingGCount - Enemy.randomWalkGCount;
+        if (restEnemy >= 1)
         {
-            float x = count > resetEnemy ? resetEnemy : count;
+            float x = count > restEnemy ? restEnemy : count;
             Enemy.hideGCount = (int)(Random.Range(1, x+0.1f));
         }
         // The wave size was read with _round before this increment. The shown wave number is
@@ -121,15 +121,15 @@ public class EnemyManager : MonoBehaviour
 
         // Never spawns more than the kills still needed. With a target of 12 and 9 kills, restNum
         // is 3, so a wave of 5 is cut to 3.
-        int restNum = (int)Data.RenWuJiShaShu - (int)Data.JiShaShu;
+        int restNum = Data.RenWuJiShaShu - Data.JiShaShu;
 
         if (_roundEnemyNum <= restNum)
         {
-            canCreateCount = (int)_roundEnemyNum;
+            canCreateCount = _roundEnemyNum;
         }
         else
         {
-            canCreateCount = (int)restNum;
+            canCreateCount = restNum;
         }
 
 
@@ -168,20 +168,20 @@ public class EnemyManager : MonoBehaviour
 			{
 				
 				GameObject enemy = Instantiate(DogPrefab, dogPoints[a].transform.position, dogPoints[a].transform.rotation) as GameObject;
-				Dog tem=enemy.GetComponent<Dog>();
-                if (tem!=null)
+				Dog dog=enemy.GetComponent<Dog>();
+                if (dog!=null)
                 {
-                    tem.InitIdleWayPoints(dogPoints[a]);
+                    dog.InitIdleWayPoints(dogPoints[a]);
                 }
 			} 
 			
 			for (int a=0;a<tankPoints.Length;a++)
 			{
 				GameObject enemy = Instantiate(TankPrefab, tankPoints[a].transform.position, tankPoints[a].transform.rotation) as GameObject;
-				Tank tem=enemy.GetComponent<Tank>();
-                if (tem != null)
+				Tank tank=enemy.GetComponent<Tank>();
+                if (tank != null)
                 {
-                    tem.InitIdleWayPoints(tankPoints[a]);
+                    tank.InitIdleWayPoints(tankPoints[a]);
                 }
 			} 
          }
@@ -225,9 +225,9 @@ public class EnemyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Destory all the enemy objects.
+    /// Destroy all the enemy objects.
     /// </summary>
-    public void DestoryEnemy()
+    public void DestroyEnemy()
     {
         DestroyDieEnemy();
     }

@@ -218,11 +218,10 @@ public class GameController : MonoBehaviour
 
 		GameObject playerObj = GameObject.Find ("_Player");
         playerController = GameObject.Find("PlayerController").transform;
-        Transform t = playerController.transform;
-        Vector3 playerCControlle = playerController.eulerAngles;
+        Vector3 controllerAngles = playerController.eulerAngles;
         JoystickEvent.XAngle = 0;
         JoystickEvent.YAngle = 0;
-        t.eulerAngles = playerCControlle;
+        playerController.eulerAngles = controllerAngles;
 
 
         GameObject weapon = Instantiate(WeaponPrefabs[index], PlayerTran.position, PlayerTran.rotation) as GameObject;

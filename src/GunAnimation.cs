@@ -43,9 +43,9 @@ public class GunAnimation : MonoBehaviour
             i++;
         }
 
-        foreach (string i1 in names)
+        foreach (string name in names)
         {
-            if (i1.Equals(str))
+            if (name.Equals(str))
             {
                 return true;
             }
@@ -130,7 +130,7 @@ public class GunAnimation : MonoBehaviour
             return;
         }
         // Walk replaces only idle, run or nothing, so shoot and reload are not interrupted.
-        if ((!(animation.isPlaying)) || animation.IsPlaying("idle") || animation.IsPlaying("run"))
+        if ((!animation.isPlaying) || animation.IsPlaying("idle") || animation.IsPlaying("run"))
         {
             animation.CrossFade("walk", 0.2f);
         }

@@ -30,7 +30,7 @@ public class HostageMgr : MonoBehaviour
         {
             _fireObj.SetActive(true);
             GameController.isInstallMine = true;
-            gameObject.transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             isCanShootWater = true;
             UIGameIn.instance.Tips.SetActive(true);
             UIGameIn.instance.TimeDownHostages.SetActive(true);

@@ -36,13 +36,13 @@ public class MineManager : MonoBehaviour {
 
 		GameObject Player = GameObject . FindGameObjectWithTag ("Player");
 
-        GameObject[] destory = GameObject.FindGameObjectsWithTag("wood");
-        foreach (GameObject destoryObj in destory)
+        GameObject[] woods = GameObject.FindGameObjectsWithTag("wood");
+        foreach (GameObject wood in woods)
         {
             // Wood within 1 unit is hidden; the player within 19 units ends the game.
-            if (Vector3.Distance(destoryObj.transform.position, this.transform.position) <= 1)
+            if (Vector3.Distance(wood.transform.position, this.transform.position) <= 1)
             {
-                destoryObj.SetActive(false);
+                wood.SetActive(false);
             }
         }
         if (Vector3.Distance (Player.transform.position, this.transform.position) <= 19) 
@@ -55,7 +55,7 @@ public class MineManager : MonoBehaviour {
 	}
 	void Update () {
         // Whole seconds since Awake, truncated.
-        CountDownTime = (int)((Time.time) - PlayerTime);
+        CountDownTime = (int)(Time.time - PlayerTime);
         if (CountDownTime >= CountDown)
         {
             this.Fire.SetActive(true);

@@ -45,7 +45,7 @@ public class MineTragger : MonoBehaviour {
 			GameObject yujingEm = Instantiate (GameController.instance.yuJIngTX, MinePoint.transform.position, Quaternion.identity) as GameObject;
 			yujingEm.transform .parent = 
 			MinePoint.transform . FindChild( "Box001w"). transform;
-			Vector3 position=new Vector3(yujingEm.transform.position.x,yujingEm.transform.position.y,yujingEm.transform.position.z);
+			Vector3 position=yujingEm.transform.position;
             // The effect is lowered one unit unless MinePoint's parent is named EnemyHoleSide.
             if(!MinePoint.transform.parent.name.Equals("EnemyHoleSide"))
             {

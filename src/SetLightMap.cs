@@ -49,15 +49,15 @@ public class SetLightMap : MonoBehaviour {
         }
         // Fog is on for list lightmaps and off for a single directly assigned texture.
         RenderSettings.fog = true;
-        LightmapData[] idx = new LightmapData[1];
-        for (int i = 0; i < idx.Length; i++)
+        LightmapData[] lightmaps = new LightmapData[1];
+        for (int i = 0; i < lightmaps.Length; i++)
         {
             LightmapData data=new LightmapData();
           
             data.lightmapFar = list_lightmap[_idx];
-            idx[i] = data;
+            lightmaps[i] = data;
         }
-        LightmapSettings.lightmaps = idx;
+        LightmapSettings.lightmaps = lightmaps;
     }
     /// <summary>
     /// 直接赋值
@@ -70,14 +70,14 @@ public class SetLightMap : MonoBehaviour {
             return;
         }
         RenderSettings.fog = false;
-        LightmapData[] idx = new LightmapData[1];
-        for (int i = 0; i < idx.Length; i++)
+        LightmapData[] lightmaps = new LightmapData[1];
+        for (int i = 0; i < lightmaps.Length; i++)
         {
             LightmapData data = new LightmapData();
 
             data.lightmapFar = map;
-            idx[i] = data;
+            lightmaps[i] = data;
         }
-        LightmapSettings.lightmaps = idx;
+        LightmapSettings.lightmaps = lightmaps;
     }
 }

@@ -142,7 +142,7 @@ public class UIGameIn : MonoBehaviour
         // 监听复活界面看视频返回
         Messenger<bool>.AddListener("ReviveVideoBack", ReviveVideoBack);
 
-        // Enemy markers start hidden. ShowHideEnmeyBy2D turns them on per frame.
+        // Enemy markers start hidden. ShowHideEnemyBy2D turns them on per frame.
         for (int i = 0; i < showSigns.Length; i++)
         {
             showSigns[i].SetActive(false);
@@ -170,7 +170,7 @@ public class UIGameIn : MonoBehaviour
         else
         {
             // 购买数量不足，余钱能购买的数量
-            int remaincount = (int)Data.JinBiShu / (int)price;
+            int remaincount = Data.JinBiShu / price;
 
             if (remaincount > 0)
             {
@@ -323,10 +323,10 @@ public class UIGameIn : MonoBehaviour
         {
             // Buys up to 5 clips for the current weapon, priced per clip. The clips are added to
             // the clip count DanHeShangXian, not to the loaded rounds.
-            int buycount = ClickBuy(5, Data.ZidanJiage[(int)Data.ShiYongQiang]);
+            int buycount = ClickBuy(5, Data.ZidanJiage[Data.ShiYongQiang]);
             if (buycount != 0)
             {
-                Data.BaoCunZiDanJia((int)Data.ShiYongQiang, Data.DanHeShangXian[(int)Data.ShiYongQiang] + buycount);
+                Data.BaoCunZiDanJia(Data.ShiYongQiang, Data.DanHeShangXian[Data.ShiYongQiang] + buycount);
                 UpdateGameInData();
             }
         }
@@ -519,7 +519,7 @@ public class UIGameIn : MonoBehaviour
         {
             PressMine(isPressMine);
         }
-        ShowHideEnmeyBy2D();
+        ShowHideEnemyBy2D();
 
         #region 指引 显示简单介绍按钮
         if (GameInUI.activeSelf && !GameBeginUI.activeSelf)
@@ -659,9 +659,9 @@ public class UIGameIn : MonoBehaviour
             SpriteColorBlink(MedicalSprite, Data.YaoXiangShu);
 
             if (Data.ShiYongQiang == (int)GameLevelData.GunName.Grenade)
-                SpriteColorBlink(GrenadeSprite, Data.DanHeShangXian[(int)Data.ShiYongQiang]);
+                SpriteColorBlink(GrenadeSprite, Data.DanHeShangXian[Data.ShiYongQiang]);
             else
-                SpriteColorBlink(ClipSprite, Data.DanHeShangXian[(int)Data.ShiYongQiang]);
+                SpriteColorBlink(ClipSprite, Data.DanHeShangXian[Data.ShiYongQiang]);
         }
 
     }
@@ -693,7 +693,7 @@ public class UIGameIn : MonoBehaviour
         }
         else
         {
-            GunClipText.text = "" + Data.QiangZiDan[(int)Data.ShiYongQiang] + "/" + Data.DanHeShangXian[(int)Data.ShiYongQiang];
+            GunClipText.text = "" + Data.QiangZiDan[Data.ShiYongQiang] + "/" + Data.DanHeShangXian[Data.ShiYongQiang];
         }
 
         
@@ -811,7 +811,7 @@ public class UIGameIn : MonoBehaviour
     private System.Collections.IEnumerator ShowGameTime()
     {
         int time = 0;
-        float i=10f;
+        float nextBeep=10f;
         while (true)
         {
             time = (int)(Time.time - playGameTime);
@@ -832,14 +832,14 @@ public class UIGameIn : MonoBehaviour
             }
             if (Data.MoShi == Data.Mode.Level && UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times > 0)
             {
-                CountDown = (int)(UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times);
+                CountDown = UIMenuBase._instance.gameLevelDates[UIMenuBase.CurrentSelectLevel - 1].Times;
                 int  CountDownTime = CountDown - time;
-                // The local i starts at 10 and drops after each beep. Each of the last 10..0
+                // nextBeep starts at 10 and drops after each beep. Each of the last 10..0
                 // seconds therefore beeps once.
-                if (CountDownTime <= 10 && CountDownTime == i &&CountDownTime>=0)
+                if (CountDownTime <= 10 && CountDownTime == nextBeep &&CountDownTime>=0)
 
                 {
-                    i--; AudioManager.instance.TimeDownAudio();
+                    nextBeep--; AudioManager.instance.TimeDownAudio();
                 }
                 // Remaining seconds shown as mm:ss. For example, 125 gives "02:05".
                 TimeText.text = string.Format("{0:00}:{1:00}", (CountDown - time) / 60, (CountDown - time) % 60);
@@ -1080,9 +1080,9 @@ public class UIGameIn : MonoBehaviour
         {
             buttonObj[i].SetActive(true);
 
-            if ((player) == null)
+            if (player == null)
                 player = GameObject.Find("_Player").GetComponent<Player>();
-            if ((player).IsSquat == true)
+            if (player.IsSquat == true)
             {
                 StandBtn.gameObject.SetActive(false);
             }
@@ -1100,7 +1100,7 @@ public class UIGameIn : MonoBehaviour
     {mineTips.SetActive(true);
         // Stores the current weapon in GunDate so PressMine can switch back to it after placing a
         // mine.
-        GunDate = (int)Data.ShiYongQiang;
+        GunDate = Data.ShiYongQiang;
         Messenger<int>.Broadcast("switchWeapon", (int)GameLevelData.GunName.Mine);
         // The clip is started and stopped after 0.1 s, so it is not playing when PressMine's first
         // held frame checks it.
@@ -1174,7 +1174,7 @@ public class UIGameIn : MonoBehaviour
             {
                 foreach (GameObject point in gunPoints)
                 {
-                    String name = (point as GameObject).name;
+                    String name = point.name;
                     // Each pickup point's object name must exactly match a GunName member.
                     // Enum.Parse throws otherwise.
                     int index = (int)(GameLevelData.GunName)Enum.Parse(typeof(GameLevelData.GunName), name);
@@ -1213,7 +1213,7 @@ public class UIGameIn : MonoBehaviour
 
     public void PlayPanelButtonClick()
     {
-        AudioManager.instance.PenalButtonClickAudio();
+        AudioManager.instance.PanelButtonClickAudio();
     }
 
     /// <summary>
@@ -1470,7 +1470,7 @@ public class UIGameIn : MonoBehaviour
     }
     public GameObject[] TaskPn;
 
-    public void ShowHideEnmeyBy2D()
+    public void ShowHideEnemyBy2D()
     {
         // Marker i follows the i-th object tagged EnemyPoint. Markers past the list length are
         // hidden.
@@ -1481,10 +1481,10 @@ public class UIGameIn : MonoBehaviour
             {
                 Vector3 actScreenPos = WorldToUI(list[i].transform.position);
                 Vector3 disCamera2Enemy = Camera.main.transform.position - list[i].transform.position;
-                Vector3 camarVector = Camera.main.transform.forward;
+                Vector3 cameraForward = Camera.main.transform.forward;
                 // A positive dot of camera-minus-enemy with the camera forward means the enemy is
                 // behind the camera, so its marker is hidden.
-                if (Vector3.Dot(disCamera2Enemy, camarVector) > 0)
+                if (Vector3.Dot(disCamera2Enemy, cameraForward) > 0)
                 {
                     showSigns[i].SetActive(false);
                     continue;
@@ -1534,10 +1534,9 @@ public class UIGameIn : MonoBehaviour
     /// </summary>
     public void FireGoOut(Vector3 pos)
     {
-        Vector3 vecPos = pos;
         // Spawns the water effect and keeps its particle systems. Update then watches them through
         // toUpdate.
-        ps = (Instantiate(GameController.instance.WaterObj, vecPos, Quaternion.identity) as GameObject).GetComponentsInChildren<ParticleSystem>();
+        ps = (Instantiate(GameController.instance.WaterObj, pos, Quaternion.identity) as GameObject).GetComponentsInChildren<ParticleSystem>();
         toUpdate = true;
         TimeDownHostages.SetActive(false);
     }

@@ -114,16 +114,16 @@ public class UIGameOver : MonoBehaviour{
                 // "CurrentLevel" holds the highest unlocked level, defaulting to 1. It only grows
                 // when the won level is at or past it: winning 5 with 5 unlocked saves 6, while
                 // replaying 3 leaves it. Level 50 saves 50.
-                int dota = PlayerPrefs.GetInt("CurrentLevel",1);
+                int unlockedLevel = PlayerPrefs.GetInt("CurrentLevel",1);
                 if(UIMenuBase.CurrentSelectLevel != 50){
                     NextBtnObj.SetActive(true);
                 }else{
                     NextBtnObj.SetActive(false);
                 }
                 
-                if(UIMenuBase.CurrentSelectLevel >= dota){
+                if(UIMenuBase.CurrentSelectLevel >= unlockedLevel){
                     if(UIMenuBase.CurrentSelectLevel != 50){
-                        PlayerPrefs.SetInt("CurrentLevel",dota + 1);
+                        PlayerPrefs.SetInt("CurrentLevel",unlockedLevel + 1);
                     }else{
                         PlayerPrefs.SetInt("CurrentLevel",UIMenuBase.CurrentSelectLevel);
                     }

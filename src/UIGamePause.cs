@@ -47,7 +47,7 @@ public class UIGamePause :MonoBehaviour{
                 Time.timeScale = 1f;
                 PauseUIObj.SetActive(false);
                 Data.BaoCunZiDan();
-                EnemyManager.instance.DestoryEnemy();
+                EnemyManager.instance.DestroyEnemy();
                 UIMenuBase._instance.DestroyMap();
                 Data.BaoCunZiDan();
                 Messenger<bool>.Broadcast("ShowPlay",false);

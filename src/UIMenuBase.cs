@@ -421,7 +421,6 @@ public class UIMenuBase : MonoBehaviour {
 				}else if(btnname.StartsWith("Level")&&!btnname.Equals("LevelModeBtn")) {
 					
 				
-					string temp = btnname.Substring(5);
 					if(TutorialManager.TutorialIndex == 1) {
 						TutorialManager.TutorialIndex ++;
 						PlayerPrefs.SetInt("TUTORIAL", TutorialManager.TutorialIndex);
