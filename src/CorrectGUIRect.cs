@@ -23,9 +23,9 @@ public class CorrectGUIRect : MonoBehaviour
 		xBili = Screen.width / 800.0f;	
 		yBili = Screen.height / 480.0f;	
 		
-		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("GUI");
-		foreach (GameObject gameObject in gameObjectArray) {
-			GUITexture guiTexture = gameObject.GetComponent<GUITexture>();
+		GameObject[] guiObjects = GameObject.FindGameObjectsWithTag("GUI");
+		foreach (GameObject guiObject in guiObjects) {
+			GUITexture guiTexture = guiObject.GetComponent<GUITexture>();
 			if (guiTexture) {
 				CorrectTexture(guiTexture);
 			}

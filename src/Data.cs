@@ -389,41 +389,38 @@ public class Data : MonoBehaviour {
 	{
 		for(int i=0;i<DanHeShangXian.Length;++i)
 		{
-			int j = i;		
 		
 			// The key is the bare gun name, so it holds the magazine capacity. The "G" suffix
 			// holds ammo and the "A" suffix holds ownership.
-			if (!PlayerPrefs.HasKey(QiangMing[j]))
+			if (!PlayerPrefs.HasKey(QiangMing[i]))
 			{
-				PlayerPrefs.SetInt(QiangMing[j], DanHeShangXian[j]);
+				PlayerPrefs.SetInt(QiangMing[i], DanHeShangXian[i]);
 			}
 			else
 			{
-				DanHeShangXian[j] = PlayerPrefs.GetInt(QiangMing[j]);
+				DanHeShangXian[i] = PlayerPrefs.GetInt(QiangMing[i]);
 			}
 		}
 		for(int i=0;i<QiangZiDan.Length;++i)
 		{
-			int j = i;
-			if (!PlayerPrefs.HasKey(QiangMing[j]+"G"))
+			if (!PlayerPrefs.HasKey(QiangMing[i]+"G"))
 			{
-				PlayerPrefs.SetInt(QiangMing[j]+"G", QiangZiDan[j]);
+				PlayerPrefs.SetInt(QiangMing[i]+"G", QiangZiDan[i]);
 			}
 			else
 			{
-				QiangZiDan[j] = PlayerPrefs.GetInt(QiangMing[j]+"G");
+				QiangZiDan[i] = PlayerPrefs.GetInt(QiangMing[i]+"G");
 			}
 		}
 		for(int i=0;i<YiYouQiang.Length;++i)
 		{
-			int j = i;
-			if (!PlayerPrefs.HasKey(QiangMing[j] + "A"))
+			if (!PlayerPrefs.HasKey(QiangMing[i] + "A"))
 			{
-				SetBool(QiangMing[j] + "A", YiYouQiang[j]);
+				SetBool(QiangMing[i] + "A", YiYouQiang[i]);
 			}
 			else
 			{
-				YiYouQiang[j] =GetBool(QiangMing[j] + "A");
+				YiYouQiang[i] =GetBool(QiangMing[i] + "A");
 			}
 		}
 		

@@ -619,11 +619,11 @@ public class Enemy : MonoBehaviour
                         if (FindTime == 0f || Time.time - FindTime > 5f)
                         {
                             FindTime = Time.time;
-                            GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("fake");
-                            GameObject gameObject = gameObjectArray[UnityEngine.Random.Range(0, gameObjectArray.Length)];
-                            if (gameObject != null)
+                            GameObject[] fakePoints = GameObject.FindGameObjectsWithTag("fake");
+                            GameObject fakePoint = fakePoints[UnityEngine.Random.Range(0, fakePoints.Length)];
+                            if (fakePoint != null)
                             {
-                                man.destination = gameObject.transform.position;
+                                man.destination = fakePoint.transform.position;
                             }
                         }
                     }
@@ -661,11 +661,11 @@ public class Enemy : MonoBehaviour
                         if (FindTime == 0f || Time.time - FindTime > 5f)
                         {
                             FindTime = Time.time;
-                            GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("fake");
-                            GameObject gameObject = gameObjectArray[UnityEngine.Random.Range(0, gameObjectArray.Length)];
-                            if (gameObject != null)
+                            GameObject[] fakePoints = GameObject.FindGameObjectsWithTag("fake");
+                            GameObject fakePoint = fakePoints[UnityEngine.Random.Range(0, fakePoints.Length)];
+                            if (fakePoint != null)
                             {
-                                man.destination = gameObject.transform.position;
+                                man.destination = fakePoint.transform.position;
                             }
                         }
                     }

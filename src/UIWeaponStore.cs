@@ -62,16 +62,15 @@ public class UIWeaponStore : MonoBehaviour{
 		// Only the first five weapons get a magazine label or lock. Owned ones show capacity
 		// followed by "/X".
 		for(int i=0;i<5;i++){
-			int index = i;
-			if(index>=5)
+			if(i>=5)
 			{
 				GunBulletTexts[i].gameObject.SetActive(false);
 				WeaponLocks[i].SetActive(false);
 				continue;
 			}
-			if(Data.YiYouQiang[index]){
+			if(Data.YiYouQiang[i]){
 			   GunBulletTexts[i].gameObject.SetActive(true);
-				GunBulletTexts[i].text = ""+Data.DanHeShangXian[index]+"/X";
+				GunBulletTexts[i].text = ""+Data.DanHeShangXian[i]+"/X";
 				WeaponLocks[i].SetActive(false);
 			}else{
 				GunBulletTexts[i].gameObject.SetActive(false);
