@@ -30,13 +30,13 @@ private AudioSource MineAudioSrc;				// 7
 public AudioClip[] NewGameAudios;				// 新游戏开始声
 private AudioSource NewGameAudioSrc;			// 8
 
-private int index = 0;
+private int footStepIndex = 0;
 public static AudioManager instance;
 
 public AudioClip TimeDown;
 private AudioSource TimeDownSrc;
 
-int st = 1;
+int stepDirection = 1;
 // Use this for initialization
 void Awake () {
 
@@ -153,15 +153,15 @@ public void FootStepSound()
 {
 	if(Data.ShenyinKai==true){
 		if(footStepAudioSrc.isPlaying == false){
-			footStepAudioSrc.clip = FootStepAudios[index];
+			footStepAudioSrc.clip = FootStepAudios[footStepIndex];
 			footStepAudioSrc.Play();
 			// Ping-pongs through clips 0,1,2,3,2,1,0,1…, so FootStepAudios needs at least four
-			// entries. At index 3, st becomes -1 and the next step plays index 2.
-			if(index>=3)
-				st=-1;
-			else if(index<=0)
-				st=1;		
-			index+=st;
+			// entries. At index 3, stepDirection becomes -1 and the next step plays index 2.
+			if(footStepIndex>=3)
+				stepDirection=-1;
+			else if(footStepIndex<=0)
+				stepDirection=1;		
+			footStepIndex+=stepDirection;
 		}
 	}
 }

@@ -155,7 +155,7 @@ public class Enemy : MonoBehaviour
     /// <summary>
     /// 0 means the state timer has not started.
     /// </summary>
-    private float starTime;
+    private float stateStartTime;
 
     private float beginShootTime;
 
@@ -535,29 +535,29 @@ public class Enemy : MonoBehaviour
                 {
                     gFighting = (FightType)(UnityEngine.Random.Range(1, 4));
                     moveTarget = null;
-                    starTime = Time.time;
+                    stateStartTime = Time.time;
                     TIMELONG = UnityEngine.Random.Range(5.1f, 10.1f);
                 }
 
-                setGunProperty2();
+                SetShootInterval();
 
                 break;
             default:
                 man.Stop();
 
-                if (starTime == 0f)
+                if (stateStartTime == 0f)
                 {
-                    starTime = Time.time;
+                    stateStartTime = Time.time;
                     TIMELONG = UnityEngine.Random.Range(5.5f, 10.5f);
                 }
 
-                if (Time.time - starTime >= TIMELONG)
+                if (Time.time - stateStartTime >= TIMELONG)
                 {
                     gFighting = FightType.None;
-                    starTime = 0f;
+                    stateStartTime = 0f;
                 }
 
-                setGunProperty2();
+                SetShootInterval();
 
                 break;
         }
@@ -579,19 +579,19 @@ public class Enemy : MonoBehaviour
             playerObj = GameObject.Find("_Player");
         }
 
-        if (starTime == 0)
+        if (stateStartTime == 0)
         {
-            starTime = Time.time;
+            stateStartTime = Time.time;
             TIMELONG = UnityEngine.Random.Range(3f, 5f);
         }
 
         // Every 3 to 5 s the waypoint is dropped and the round counter rises. After 3 rounds the
         // enemy heads for the player directly, or on sniper levels for a random "fake" point
         // re-picked every 5 s.
-        if (Time.time - starTime >= TIMELONG)
+        if (Time.time - stateStartTime >= TIMELONG)
         {
             moveTarget = null;
-            starTime = 0f;
+            stateStartTime = 0f;
             findingPlayerCount++;
         }
 
@@ -854,7 +854,7 @@ public class Enemy : MonoBehaviour
                 if (gDie == Enemy.DieType.None)
                 {
                     gDie = (Enemy.DieType)(UnityEngine.Random.Range(1, 6));
-                    PlayDie2();
+                    PlayDie();
                 }
                 break;
             case EnemyState.ManStop:
@@ -1339,7 +1339,7 @@ public class Enemy : MonoBehaviour
     {
     }
 
-    private void PlayDie2()
+    private void PlayDie()
     {
 
         // Each Play method sends playAnimByName only when the name differs from the last one sent,
@@ -1501,14 +1501,14 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// A zero starTime or fightingTime means the timer has not started. The shot this frame still
+    /// A zero stateStartTime or fightingTime means the timer has not started. The shot this frame still
     /// goes through ShootGun, which checks line of sight again.
     /// </summary>
     void ProcessFightingState()
     {
-        if (starTime == 0f)
+        if (stateStartTime == 0f)
         {
-            starTime = Time.time;
+            stateStartTime = Time.time;
             TIMELONG = UnityEngine.Random.Range(5.5f, 10.5f);
         }
 
@@ -1523,7 +1523,7 @@ public class Enemy : MonoBehaviour
             SetChaseState();
         }
 
-        setGunProperty2();
+        SetShootInterval();
 
         ShootGun();
 
@@ -1692,7 +1692,7 @@ public class Enemy : MonoBehaviour
         SetFightDuration();
     }
 
-    private void setGunProperty2()
+    private void SetShootInterval()
     {
         if (gunType == EnemyWeaponType.AK47)
         {
@@ -2043,7 +2043,7 @@ public class Enemy : MonoBehaviour
 
         #endregion
 
-        setGunProperty2();
+        SetShootInterval();
 
         // SetIdleState right below overwrites this, so every enemy starts Idle. The ManStop timer
         // is primed so that the first pause roll waits 5 s.

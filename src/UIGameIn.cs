@@ -484,7 +484,7 @@ public class UIGameIn : MonoBehaviour
         {
             if(TimeDownHostages.activeSelf)
             {
-                TimeUilabel.text = HostagesTimeRel + " SEC TO SAVE THIS HOSTAGE!";
+                TimeUilabel.text = HostagesTimeLeft + " SEC TO SAVE THIS HOSTAGE!";
             }
            else
             {
@@ -822,9 +822,9 @@ public class UIGameIn : MonoBehaviour
                 {
                     // Hostages have 20 seconds from the moment TimeDownHostages appears. At 0 or
                     // below the level is lost and the countdown hides.
-                    HostagesTimeRel = 20 - (int)(Time.time - HostagesTime);
+                    HostagesTimeLeft = 20 - (int)(Time.time - HostagesTime);
                 }
-                if(HostagesTimeRel<=0&&TimeDownHostages.activeSelf)
+                if(HostagesTimeLeft<=0&&TimeDownHostages.activeSelf)
                 {
                     Messenger<bool>.Broadcast("showGameOver", false);
                     TimeDownHostages.SetActive(false);
@@ -1388,7 +1388,7 @@ public class UIGameIn : MonoBehaviour
     public GameObject TimeDownHostages;
     public UILabel TimeUilabel;
     private float HostagesTime;
-    private int HostagesTimeRel;
+    private int HostagesTimeLeft;
     /// <summary>
     /// Rebuilds the task panels from objectives not yet met. Finished ones drop out, so the
     /// remaining panels shift to the front.

@@ -223,7 +223,7 @@ public class Tank : MonoBehaviour
 				if (gDie == DieType.None)
 				{
 					gDie = DieType.die;
-					PlayDie2();
+					PlayDie();
 				}
 				break;
 			case TankState.ManStop:
@@ -399,7 +399,7 @@ public class Tank : MonoBehaviour
 	void OnDrawGizmos()
 		{
 		}
-	void PlayDie2()
+	void PlayDie()
 	{
 		// Adding the enum to a string yields its member name. prePlayAnimName holds the last name
 		// sent, so playAnimByName fires once per change, not every frame.
@@ -543,7 +543,7 @@ public class Tank : MonoBehaviour
 		{
 			SetIdleState();
 		}
-		setGunProperty2();
+		SetShootInterval();
 		TowardPlayerQuick();
 		attack();
 	}
@@ -593,7 +593,7 @@ public class Tank : MonoBehaviour
 		gState = TankState.Fighting;
 		SetFightDuration();
 	}
-	void setGunProperty2()
+	void SetShootInterval()
 	{
 		shootTimeInterval = 1.5f;
 	}
@@ -760,7 +760,7 @@ public class Tank : MonoBehaviour
 		// Weaker armour pays more: defense 0.29 gives int(13.79) = 13 coins.
 		rewardCoins = (int)(4f / this.defense);
 		
-		setGunProperty2();
+		SetShootInterval();
 		
 		ManStopContinueTime = 5f;
 		ManStopTime = Time.time;
