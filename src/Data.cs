@@ -389,7 +389,6 @@ public class Data : MonoBehaviour {
 	{
 		for(int i=0;i<DanHeShangXian.Length;++i)
 		{
-		
 			// The key is the bare gun name, so it holds the magazine capacity. The "G" suffix
 			// holds ammo and the "A" suffix holds ownership.
 			if (!PlayerPrefs.HasKey(QiangMing[i]))

@@ -1501,8 +1501,8 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// A zero stateStartTime or fightingTime means the timer has not started. The shot this frame still
-    /// goes through ShootGun, which checks line of sight again.
+    /// A zero stateStartTime or fightingTime means the timer has not started. The shot this frame
+    /// still goes through ShootGun, which checks line of sight again.
     /// </summary>
     void ProcessFightingState()
     {

@@ -431,8 +431,8 @@ public class Player : MonoBehaviour
 	
 	/// <summary>
 	/// manual is true when the player asked for the reload. Returns false only when no reload was
-	/// needed or one is already running. A manual reload with a full magazine is refused. An automatic one happens
-	/// only when the magazine is empty.
+	/// needed or one is already running. A manual reload with a full magazine is refused. An
+	/// automatic one happens only when the magazine is empty.
 	/// </summary>
 	private bool ReloadGun ( bool manual )
 	{
